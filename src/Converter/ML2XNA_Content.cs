@@ -1,0 +1,372 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+using System.Drawing;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+using Microsoft.Build.Framework;
+using MoonlitDLL;
+
+namespace MoonlitDLL.Converter
+{
+    /// <summary>
+    /// Copies the editor resources (ML_* lists) into the XNA lists that the exporters compile, then
+    /// appends the built-in fonts and sprites. All state is static, so only one conversion can run
+    /// at a time.
+    /// </summary>
+    public class ML2XNA_Content
+    {
+        private static string current_resourcetype = "none";
+        private static int index_resource;
+        private static int index_event;
+        private static int index_item;
+
+        //--------------------------------------------------------------//
+
+        public static bool call()
+        {
+            // Reset the static counters so that a repeated call starts from the same state.
+            index_resource = 0;
+            index_event = 0;
+            index_item = 0;
+            current_resourcetype = "none";
+
+            // IDs are compacted before the lists are built, so the Id values copied later are the
+            // compacted ones.
+            Function.defrag_ML_Resource_IDs();
+            // The abort flag is checked between steps. On abort, false is returned and the XNA
+            // lists may be only partly filled.
+            if (GlobalMoonlit.compileAborted_thread2 == true) { return false; }
+            // create_list must run before the per-type copies. Those loops index the ML and XNA
+            // lists with the same i, which only works while both lists hold the same items in the
+            // same order.
+            create_list();
+            if (GlobalMoonlit.compileAborted_thread2 == true) { return false; }
+            sprites();
+            if (GlobalMoonlit.compileAborted_thread2 == true) { return false; }
+            sounds();
+            if (GlobalMoonlit.compileAborted_thread2 == true) { return false; }
+            fonts();
+            if (GlobalMoonlit.compileAborted_thread2 == true) { return false; }
+            backgrounds();
+            if (GlobalMoonlit.compileAborted_thread2 == true) { return false; }
+            // Built-ins are appended last so the copy loops above never reach them. If they were
+            // added earlier, those loops would index past the end of the ML lists.
+            XNA_resources_add();
+            return true;
+        }
+
+        //--------------------------------------------------------------//
+
+        /// <summary>
+        /// create list of x xna objects from each resource type
+        /// </summary>
+        private static void create_list()
+        {
+            // Clearing first stops a repeated build from adding every resource twice.
+            GlobalMoonlit.XNA_sprite_list.Clear();
+            GlobalMoonlit.XNA_sound_list.Clear();
+            GlobalMoonlit.XNA_background_list.Clear();
+            GlobalMoonlit.XNA_font_list.Clear();
+
+            //add XNA background resources to list
+            for (int i = 0; i < GlobalMoonlit.ML_background_list.Count; i++)
+            {
+                // XNA entry i mirrors ML entry i. Only name and path are set here; backgrounds()
+                // fills in the rest.
+                XNA_background background = new XNA_background();
+                background.name = GlobalMoonlit.ML_background_list[i].name;
+                background.path = GlobalMoonlit.ML_background_list[i].path;
+                GlobalMoonlit.XNA_background_list.Add(background);
+            }
+
+            //add XNA font resources to list
+            for (int i = 0; i < GlobalMoonlit.ML_font_list.Count; i++)
+            {
+                // Same one-to-one order as above; fonts() fills in the remaining settings.
+                XNA_font font = new XNA_font();
+                font.name = GlobalMoonlit.ML_font_list[i].name;
+                font.path = GlobalMoonlit.ML_font_list[i].path;
+                GlobalMoonlit.XNA_font_list.Add(font);
+            }
+
+            //add XNA sound resources to list
+            for (int i = 0; i < GlobalMoonlit.ML_sound_list.Count; i++)
+            {
+                XNA_sound sound = new XNA_sound();
+                sound.name = GlobalMoonlit.ML_sound_list[i].name;
+                sound.path = GlobalMoonlit.ML_sound_list[i].path;
+                GlobalMoonlit.XNA_sound_list.Add(sound);
+            }
+
+            //add XNA sprite resources to list
+            for (int i = 0; i < GlobalMoonlit.ML_sprite_list.Count; i++)
+            {
+                XNA_sprite sprite = new XNA_sprite();
+                sprite.name = GlobalMoonlit.ML_sprite_list[i].name;
+                sprite.path = GlobalMoonlit.ML_sprite_list[i].path;
+                GlobalMoonlit.XNA_sprite_list.Add(sprite);
+            }
+        }
+
+        //--------------------------------------------------------------//
+
+        /// <summary>
+        /// add resources to reference when using XNA_resource in gml script
+        /// 
+        /// XNA_smoke1
+        /// XNA_smoke2
+        /// XNA_smoke3
+        /// XNA_explosion1
+        /// XNA_blank
+        /// XNA_DefaultGameFont
+        /// XNA_LoadingScreenFont
+        /// </summary>
+        private static void XNA_resources_add()
+        {
+            //XNA_LoadingScreenFont
+            XNA_font font1 = new XNA_font();
+            // Built-in fonts share the Fonts\XNA folder.
+            font1.name = "XNA_LoadingScreenFont";
+            font1.path = "Fonts\\XNA";
+            if (font1.path != "") { }
+            // Characters 32 to 126 are built for this font, while the default font below goes up
+            // to 127.
+            font1.font_name = "Comic Sans MS";
+            font1.bold = false;
+            font1.italic = true;
+            font1.range_min = 32;
+            font1.range_max = 126;
+            font1.size = 23;
+            // Id is the next free position. With 3 user fonts, this font gets 3 and
+            // XNA_DefaultGameFont gets 4.
+            font1.Id = GlobalMoonlit.XNA_font_list.Count;
+            GlobalMoonlit.XNA_font_list.Add(font1);
+
+            //XNA_DefaultGameFont
+            XNA_font font = new XNA_font();
+            font.name = "XNA_DefaultGameFont";
+            font.path = "Fonts\\XNA";
+            if (font.path != "") { }
+            font.font_name = "Arial";
+            font.bold = false;
+            font.italic = false;
+            font.range_min = 32;
+            font.range_max = 127;
+            font.size = 12;
+            font.Id = GlobalMoonlit.XNA_font_list.Count;
+            GlobalMoonlit.XNA_font_list.Add(font);
+
+            //XNA_blank
+            XNA_sprite sprite1 = new XNA_sprite();
+            sprite1.name = "XNA_blank";
+            sprite1.path = "Sprites\\XNA";
+            if (sprite1.path != "") { }
+            int width = 1;
+            int height = 1;
+            // A single white pixel. The loop walks pixels row by row, so with width and height of
+            // 1 it sets only (0,0).
+            sprite1.subimages_list.Add(new Bitmap(width, height));
+            int i = 0;
+            int j = 0;
+            while (j < height)
+            {
+                sprite1.subimages_list[0].SetPixel(i, j, System.Drawing.Color.White);
+                if (i < width - 1) { i++; }
+                else { i = 0; j++; }
+            }
+            // Same next-free-position Id rule as the fonts.
+            sprite1.Id = GlobalMoonlit.XNA_sprite_list.Count;
+            GlobalMoonlit.XNA_sprite_list.Add(sprite1);
+
+            //XNA_smoke1
+            string possicheck = Application.StartupPath + "\\Include\\" + "XNA_smoke1_sub0.png";
+            // The sprite is registered only if its file exists under Include. Otherwise a message
+            // is shown and the entry is left out, so each later built-in sprite gets an Id one
+            // lower.
+            if (File.Exists(possicheck) == true)
+            {
+                XNA_sprite sprite2 = new XNA_sprite();
+                sprite2.name = "XNA_smoke1";
+                sprite2.path = "Sprites\\XNA";
+                // 256,256 is the centre of the 512x512 image.
+                sprite2.origin = new Vector2(256, 256);
+                sprite2.transparent = false;
+                sprite2.width = 512;
+                sprite2.height = 512;
+                sprite2.image_number = 1;
+                // A blank 512x512 bitmap is added as the only subimage, matching image_number = 1.
+                sprite2.subimages_list.Add(new Bitmap(512, 512));
+                sprite2.Id = GlobalMoonlit.XNA_sprite_list.Count;
+                GlobalMoonlit.XNA_sprite_list.Add(sprite2);
+            }
+            else { MessageBox.Show("the image XNA_smoke1_sub0.PNG was not found"); }
+
+            //XNA_smoke2
+            string possicheck_2 = Application.StartupPath + "\\Include\\" + "XNA_smoke2_sub0.png";
+            if (File.Exists(possicheck_2) == true)
+            {
+                XNA_sprite sprite3 = new XNA_sprite();
+                sprite3.name = "XNA_smoke2";
+                sprite3.path = "Sprites\\XNA";
+                sprite3.origin = new Vector2(256, 256);
+                sprite3.transparent = false;
+                sprite3.width = 512;
+                sprite3.height = 512;
+                sprite3.image_number = 1;
+                sprite3.subimages_list.Add(new Bitmap(512, 512));
+                sprite3.Id = GlobalMoonlit.XNA_sprite_list.Count;
+                GlobalMoonlit.XNA_sprite_list.Add(sprite3);
+            }
+            else { MessageBox.Show("the image XNA_smoke2_sub0.PNG was not found"); }
+
+            //XNA_smoke3
+            string possicheck_3 = Application.StartupPath + "\\Include\\" + "XNA_smoke3_sub0.png";
+            if (File.Exists(possicheck_3) == true)
+            {
+                XNA_sprite sprite4 = new XNA_sprite();
+                sprite4.name = "XNA_smoke3";
+                sprite4.path = "Sprites\\XNA";
+                sprite4.origin = new Vector2(256, 256);
+                sprite4.transparent = false;
+                sprite4.width = 512;
+                sprite4.height = 512;
+                sprite4.image_number = 1;
+                sprite4.subimages_list.Add(new Bitmap(512, 512));
+                sprite4.Id = GlobalMoonlit.XNA_sprite_list.Count;
+                GlobalMoonlit.XNA_sprite_list.Add(sprite4);
+            }
+            else { MessageBox.Show("the image XNA_smoke3_sub0.PNG was not found"); }
+
+            //XNA_explosion1
+            string possicheck_4 = Application.StartupPath + "\\Include\\" + "XNA_explosion1_sub0.png";
+            if (File.Exists(possicheck_4) == true)
+            {
+                XNA_sprite sprite5 = new XNA_sprite();
+                sprite5.name = "XNA_explosion1";
+                sprite5.path = "Sprites\\XNA";
+                sprite5.origin = new Vector2(256, 256);
+                sprite5.transparent = false;
+                sprite5.width = 512;
+                sprite5.height = 512;
+                sprite5.image_number = 1;
+                sprite5.subimages_list.Add(new Bitmap(512, 512));
+                sprite5.Id = GlobalMoonlit.XNA_sprite_list.Count;
+                GlobalMoonlit.XNA_sprite_list.Add(sprite5);
+            }
+            else { MessageBox.Show("the image XNA_explosion1_sub0.PNG was not found"); }
+
+        }
+
+        //--------------------------------------------------------------//
+
+        /// <summary>
+        /// sprites
+        /// </summary>
+        private static void sprites()
+        {
+            // i walks the XNA list but also indexes ML_sprite_list. This is why sprites() must run
+            // before XNA_resources_add appends entries that have no ML counterpart.
+            for (int i = 0; i < GlobalMoonlit.XNA_sprite_list.Count; i++)
+            {
+                GlobalMoonlit.XNA_sprite_list[i].Id = GlobalMoonlit.ML_sprite_list[i].Id;
+                GlobalMoonlit.XNA_sprite_list[i].origin = GlobalMoonlit.ML_sprite_list[i].origin;
+                GlobalMoonlit.XNA_sprite_list[i].width = GlobalMoonlit.ML_sprite_list[i].width;
+                GlobalMoonlit.XNA_sprite_list[i].height = GlobalMoonlit.ML_sprite_list[i].height;
+                GlobalMoonlit.XNA_sprite_list[i].bounding_box = GlobalMoonlit.ML_sprite_list[i].bounding_box;
+
+                // image_number follows the actual subimage count, not a stored value.
+                GlobalMoonlit.XNA_sprite_list[i].image_number = GlobalMoonlit.ML_sprite_list[i].subimages_list.Count;
+                GlobalMoonlit.XNA_sprite_list[i].perpixel = GlobalMoonlit.ML_sprite_list[i].perpixel;
+                foreach (Bitmap xna_bitmap in GlobalMoonlit.ML_sprite_list[i].subimages_list)
+                {
+                    // Each bitmap is copied, so the transparency pass below changes only the XNA
+                    // copy and not the editor's image.
+                    GlobalMoonlit.XNA_sprite_list[i].subimages_list.Add(new Bitmap(xna_bitmap));
+                }
+
+                //transparency
+                foreach (Bitmap xna_bitmap in GlobalMoonlit.XNA_sprite_list[i].subimages_list)
+                {
+                    // The key colour is each subimage's own bottom-left pixel, and every pixel of
+                    // that colour becomes transparent. For a 1-pixel-high image that pixel is
+                    // (0,0).
+                    if (GlobalMoonlit.ML_sprite_list[i].transparent == true)
+                    {
+                        System.Drawing.Color transparent_color = xna_bitmap.GetPixel(0, xna_bitmap.Height - 1);
+                        xna_bitmap.MakeTransparent(transparent_color);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// sounds
+        /// </summary>
+        private static void sounds()
+        {
+            for (int i = 0; i < GlobalMoonlit.XNA_sound_list.Count; i++)
+            {
+                GlobalMoonlit.XNA_sound_list[i].Id = GlobalMoonlit.ML_sound_list[i].Id;
+                GlobalMoonlit.XNA_sound_list[i].filetype = GlobalMoonlit.ML_sound_list[i].filetype;
+                GlobalMoonlit.XNA_sound_list[i].kind = GlobalMoonlit.ML_sound_list[i].kind;
+                GlobalMoonlit.XNA_sound_list[i].pan = GlobalMoonlit.ML_sound_list[i].pan;
+                GlobalMoonlit.XNA_sound_list[i].volume = GlobalMoonlit.ML_sound_list[i].volume;
+            }
+        }
+
+        /// <summary>
+        /// fonts
+        /// </summary>
+        private static void fonts()
+        {
+            for (int i = 0; i < GlobalMoonlit.XNA_font_list.Count; i++)
+            {
+                // Copies every font setting; name and path were already set in create_list.
+                GlobalMoonlit.XNA_font_list[i].Id = GlobalMoonlit.ML_font_list[i].Id;
+                GlobalMoonlit.XNA_font_list[i].font_name = GlobalMoonlit.ML_font_list[i].font_name;
+                GlobalMoonlit.XNA_font_list[i].size = GlobalMoonlit.ML_font_list[i].size;
+                GlobalMoonlit.XNA_font_list[i].bold = GlobalMoonlit.ML_font_list[i].bold;
+                GlobalMoonlit.XNA_font_list[i].italic = GlobalMoonlit.ML_font_list[i].italic;
+                GlobalMoonlit.XNA_font_list[i].range_min = GlobalMoonlit.ML_font_list[i].range_min;
+                GlobalMoonlit.XNA_font_list[i].range_max = GlobalMoonlit.ML_font_list[i].range_max;
+            }
+        }
+
+        /// <summary>
+        /// backgrounds
+        /// </summary>
+        private static void backgrounds()
+        {
+            for (int i = 0; i < GlobalMoonlit.XNA_background_list.Count; i++)
+            {
+                GlobalMoonlit.XNA_background_list[i].Id = GlobalMoonlit.ML_background_list[i].Id;
+                GlobalMoonlit.XNA_background_list[i].tileset = GlobalMoonlit.ML_background_list[i].tileset;
+                GlobalMoonlit.XNA_background_list[i].tile_width = GlobalMoonlit.ML_background_list[i].tile_width;
+                GlobalMoonlit.XNA_background_list[i].tile_height = GlobalMoonlit.ML_background_list[i].tile_height;
+                GlobalMoonlit.XNA_background_list[i].tile_offset = GlobalMoonlit.ML_background_list[i].tile_offset;
+                GlobalMoonlit.XNA_background_list[i].tile_sep = GlobalMoonlit.ML_background_list[i].tile_sep;
+                GlobalMoonlit.XNA_background_list[i].width = GlobalMoonlit.ML_background_list[i].width;
+                GlobalMoonlit.XNA_background_list[i].height = GlobalMoonlit.ML_background_list[i].height;
+                // The Bitmap is assigned by reference, so making it transparent below also changes
+                // the ML background's image.
+                GlobalMoonlit.XNA_background_list[i].image = GlobalMoonlit.ML_background_list[i].image;
+
+                //transparency
+                try
+                {
+                    // Null images are skipped. The key row comes from the stored height rather
+                    // than the image's own height. If GetPixel throws, the exception is swallowed
+                    // and the background stays opaque.
+                    if (GlobalMoonlit.XNA_background_list[i].image != null && GlobalMoonlit.ML_background_list[i].transparent == true)
+                    {
+                        GlobalMoonlit.XNA_background_list[i].image.MakeTransparent(GlobalMoonlit.XNA_background_list[i].image.GetPixel(0, GlobalMoonlit.ML_background_list[i].height - 1));
+                    }
+                }
+                catch { }
+            }
+        }
+    }
+}
