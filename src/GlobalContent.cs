@@ -37,6 +37,8 @@ namespace MoonlitDLL
                                           includeFolder);
             // Load the nosprite texture.
             nosprite = contentManager.Load<Texture2D>("nosprite.PNG");
+            // Project textures are built into, and loaded from, the content builder's output.
+            contentManager.RootDirectory = contentBuilder.OutputDirectory;
 
             // Repaints the given control right away, once the placeholder texture is available.
             control.Refresh();

@@ -52,7 +52,7 @@ namespace MoonlitDLL
                     Load_MLS(fileFullPath_, outputDirectory_);
                     break;
                 default:
-                    if (GlobalMoonlit.thisApp == ApplicationType.Moonlit)
+                    if (GlobalMoonlit.thisApp == GlobalMoonlit.AppType.Moonlit)
                     {
                         MessageBox.Show("Unknown Moonlit Project Format: " + GlobalMoonlit.Project_Extension);
                     }
@@ -500,7 +500,7 @@ namespace MoonlitDLL
                     File.Copy(target_path, outputDirectory + "\\" + name + "_sub" + i + ".xnb", true);
                     
                 
-                    if (i == 0 && GlobalMoonlit.thisApp == ApplicationType.Moonlit)
+                    if (i == 0 && GlobalMoonlit.thisApp == GlobalMoonlit.AppType.Moonlit)
                     {
                         new_data.texture2D = GlobalContent.contentManager.Load<Texture2D>(Path.GetFileName(name + "_sub" + 0));
                         GC.Collect();
@@ -658,7 +658,7 @@ namespace MoonlitDLL
             if (File.Exists(loadDirectory + "\\" + path + "\\" + name + "_image.xnb"))
             {
                 File.Copy(loadDirectory + "\\" + path + "\\" + name + "_image.xnb", outputDirectory + "\\" + name + "_image.xnb", true);
-                if (GlobalMoonlit.thisApp == ApplicationType.Moonlit)
+                if (GlobalMoonlit.thisApp == GlobalMoonlit.AppType.Moonlit)
                 {
                     new_data.texture2D = GlobalContent.contentManager.Load<Texture2D>(Path.GetFileName(name + "_image"));
                     GC.Collect();

@@ -3,7 +3,7 @@ using System.Collections;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Windows.Forms;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 namespace FolderZipper
 {
@@ -150,8 +150,8 @@ namespace FolderZipper
             // The trailing separator stops a sibling folder like "C:\Out2" from matching the base
             // "C:\Out". The comparison ignores case, as Windows paths do.
             string basePath = Path.GetFullPath(folder + "\\");
-            if (!basePath.EndsWith("\\"))
-                basePath += "\\";
+            if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                basePath += Path.DirectorySeparatorChar;
             string targetPath = Path.GetFullPath(path);
             return targetPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }

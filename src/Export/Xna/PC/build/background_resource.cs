@@ -71,7 +71,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                             bitmap1.MakeTransparent(transparentColor1);
                         }
 
-                        bitmap1.Save(filePath1);
+                        bitmap1.Save(filePath1.Replace('\\', Path.DirectorySeparatorChar));
 
 
                         GlobalContent.contentBuilder.Add(filePath1, background.name + "_image.PNG", null, "TextureProcessor");
@@ -141,7 +141,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
                         // The PNG is written again because the sprite sheet build reads it, even
                         // after the first pass deleted it.
-                        bitmap1.Save(Export_Settings.xnbDirectory + "\\" + background.name + "_image.PNG");
+                        bitmap1.Save((Export_Settings.xnbDirectory + "\\" + background.name + "_image.PNG").Replace('\\', Path.DirectorySeparatorChar));
                         GlobalContent.contentBuilder.Add(filePath1, background.name + ".xml", null, "SpriteSheetProcessor");
 
                         string log = GlobalContent.contentBuilder.Build();
@@ -214,7 +214,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
                 if (GlobalMoonlit.XNA_background_list[i].image != null)
                 {
-                    GlobalMoonlit.XNA_background_list[i].image.Save(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_background_list[i].FilePath + "\\" + GlobalMoonlit.XNA_background_list[i].FileName + "_image.png");
+                    GlobalMoonlit.XNA_background_list[i].image.Save((Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_background_list[i].FilePath + "\\" + GlobalMoonlit.XNA_background_list[i].FileName + "_image.png").Replace('\\', Path.DirectorySeparatorChar));
                 }
                 else
                 {
@@ -235,7 +235,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         }
                     }
 
-                    bitmap1.Save(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_background_list[i].FilePath + "\\" + GlobalMoonlit.XNA_background_list[i].FileName + "_image.png");
+                    bitmap1.Save((Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_background_list[i].FilePath + "\\" + GlobalMoonlit.XNA_background_list[i].FileName + "_image.png").Replace('\\', Path.DirectorySeparatorChar));
                 }
             }
         }

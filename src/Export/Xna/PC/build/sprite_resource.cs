@@ -77,7 +77,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                                     blankImage.MakeTransparent(temp_color);
                                 }
 
-                            blankImage.Save(raw_file_path);//work-around for the bmp file type bug.
+                            blankImage.Save(raw_file_path.Replace('\\', Path.DirectorySeparatorChar));//work-around for the bmp file type bug.
 
                             // The output is named after the asset plus .xnb, giving
                             // name_sub0.PNG.xnb. The rename below turns that into name_sub0.xnb.
@@ -179,7 +179,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                                     item_copy.MakeTransparent(temp_color);
                                 }
 
-                            item_copy.Save(raw_file_path);//work-around for the bmp file type bug.
+                            item_copy.Save(raw_file_path.Replace('\\', Path.DirectorySeparatorChar));//work-around for the bmp file type bug.
 
                             GlobalContent.contentBuilder.Add(raw_file_path, single_sprite.name + "_sub" + subimages_list_c + ".PNG", null, "TextureProcessor");
                             String buildError_temp_spritesheet = GlobalContent.contentBuilder.Build();
@@ -273,7 +273,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         // Frames are written as PNGs before the build and deleted after it.
                         for (int i = 0; i < single_sprite.subimages_list.Count; i++)
                         {
-                            single_sprite.subimages_list[i].Save(Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + i + ".PNG");
+                            single_sprite.subimages_list[i].Save((Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + i + ".PNG").Replace('\\', Path.DirectorySeparatorChar));
                         }
 
                         #region -----Image template when list contains 0 image-----
@@ -289,7 +289,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                                 if (w < 31) { w++; }
                                 else { w = 0; h++; }
                             }
-                            blankImage.Save(Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub0.PNG");
+                            blankImage.Save((Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub0.PNG").Replace('\\', Path.DirectorySeparatorChar));
                         }
                         #endregion
 
@@ -373,7 +373,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
             for (int i = 0; i < GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].subimages_list.Count; i++)
             {
-                GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].subimages_list[i].Save(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FilePath + "\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FileName + "_sub" + i + ".png");
+                GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].subimages_list[i].Save((Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FilePath + "\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FileName + "_sub" + i + ".png").Replace('\\', Path.DirectorySeparatorChar));
             }
 
             #region -----Image template when list contains 0 image-----
@@ -390,7 +390,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         if (w < 31) { w++; }
                         else { w = 0; h++; }
                     }
-                blankImage.Save(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FilePath + "\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FileName + "_sub0.png");
+                blankImage.Save((Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FilePath + "\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FileName + "_sub0.png").Replace('\\', Path.DirectorySeparatorChar));
             }
             #endregion
         }
