@@ -114,6 +114,29 @@ namespace MoonlitDLL.Tests
         }
 
         [Fact]
+        public void Short_names_build_the_sheets_from_the_frames_saved_under_the_resource_names()
+        {
+            LoadSample();
+            Game_Settings.Short_Names = true;
+            Export_Settings.includeDirectory = TestProject.Include;
+            Export_Settings.xnbDirectory = Output;
+            Export_Settings.obfuscatedDirectory = TestProject.NewFolder();
+            string content = Path.Combine(Export_Settings.obfuscatedDirectory, "Content");
+
+            ML2XNA_Content.call();
+            XNA_assets.build();
+            Game_Settings.Short_Names = false;
+
+            using (BinaryReader sheet = OpenXnb(Path.Combine(content, "Sprites", "spr_player.xnb"), "SpriteSheetRuntime.SpriteSheetReader"))
+            {
+                Assert.Equal(3, sheet.ReadInt32());
+            }
+            Assert.True(File.Exists(Path.Combine(content, "Sprites", "spr_wall.xnb")));
+            Assert.True(File.Exists(Path.Combine(content, "Backgrounds", "bg_sky.xnb")));
+            Assert.True(File.Exists(Path.Combine(content, "Sprites", "XNA", "XNA_smoke1.xnb")));
+        }
+
+        [Fact]
         public void Build_writes_nothing_once_aborted()
         {
             LoadSample();

@@ -134,7 +134,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         sw1.WriteLine("  <Asset Type=\"System.String[]\">");
                         // The item path is relative to the built game's folder, so the sheet loads
                         // the image stored next to it at run time.
-                        sw1.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_background_list[r].FileName + "_image.png</Item><!--This would be index 0 in the spritesheet.-->");
+                        sw1.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_background_list[r].name + "_image.png</Item><!--This would be index 0 in the spritesheet.-->");
                         sw1.WriteLine("  </Asset>");
                         sw1.WriteLine("</XnaContent>");
                         sw1.Close();

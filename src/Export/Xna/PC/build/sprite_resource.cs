@@ -256,13 +256,13 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         // the XML.
                         for (int i = 0; i < GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].subimages_list.Count; i++)
                         {
-                            rawFile2.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FileName + "_sub" + i + ".png</Item><!--This would be index " + i + " in the spritesheet.-->");
+                            rawFile2.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].name + "_sub" + i + ".png</Item><!--This would be index " + i + " in the spritesheet.-->");
                         }
 
                         // Matches the blank frame 0 written below.
                         if (GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].subimages_list.Count == 0)
                         {
-                            rawFile2.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FileName + "_sub0.png</Item><!--There were no subimages for this sprite. This is a blank image.-->");
+                            rawFile2.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].name + "_sub0.png</Item><!--There were no subimages for this sprite. This is a blank image.-->");
                         }
 
                         rawFile2.WriteLine("  </Asset>");
