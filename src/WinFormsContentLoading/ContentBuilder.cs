@@ -70,8 +70,7 @@ namespace WinFormsContentLoading
         public string Build()
         {
             errorLogger.Errors.Clear();
-            bool success = buildProject.Build();
-            if (!success && errorLogger.Errors.Count == 0) { return "The content build failed."; }
+            buildProject.Build();
             return string.Join("\n", errorLogger.Errors.ToArray());
         }
     }

@@ -26,7 +26,6 @@ namespace MoonlitDLL.Tests
         {
             GlobalMoonlit.thisApp = GlobalMoonlit.AppType.Compiler;
             GlobalMoonlit.compileAborted_thread2 = false;
-            Game_Settings.Short_Names = false;
             if (GlobalContent.contentBuilder == null) { GlobalContent.contentBuilder = new ContentBuilder(); }
             NewProjectGeneral.erase_call();
         }
