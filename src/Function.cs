@@ -80,6 +80,18 @@ namespace MoonlitDLL
                     myBackground_ = Function.get_background(myTile.background_id);
                     if (myBackground_ != null) { myTile.background_defrag = myBackground_.name; } else { myTile.background_defrag = null; }
                 }
+
+                foreach (ML_room_background myRoomBackground in myRoom.background_list)
+                {
+                    myBackground_ = Function.get_background(myRoomBackground.background_id);
+                    if (myBackground_ != null) { myRoomBackground.background_defrag = myBackground_.name; } else { myRoomBackground.background_defrag = null; }
+                }
+
+                foreach (ML_room_view myView in myRoom.view_list)
+                {
+                    myObject_ = Function.get_object(myView.object_id);
+                    if (myObject_ != null) { myView.object_defrag = myObject_.name; } else { myView.object_defrag = null; }
+                }
             }
 
 
@@ -147,6 +159,16 @@ namespace MoonlitDLL
                 foreach (ML_room_tile myTile in myRoom.tile_list)
                 {
                     if (myTile.background_defrag != null) { myTile.background_id = Function.get_background(myTile.background_defrag).Id; } else { myTile.background_id = -1; }
+                }
+
+                foreach (ML_room_background myRoomBackground in myRoom.background_list)
+                {
+                    if (myRoomBackground.background_defrag != null) { myRoomBackground.background_id = Function.get_background(myRoomBackground.background_defrag).Id; } else { myRoomBackground.background_id = -1; }
+                }
+
+                foreach (ML_room_view myView in myRoom.view_list)
+                {
+                    if (myView.object_defrag != null) { myView.object_id = Function.get_object(myView.object_defrag).Id; } else { myView.object_id = -1; }
                 }
             }
 

@@ -140,7 +140,7 @@ namespace MoonlitDLL
         public const int vk_numpad8 = (int)Keys.NumPad8;
         public const int vk_numpad9 = (int)Keys.NumPad9;
         public const int vk_multiply = (int)Keys.Multiply;
-        public const int vk_divide = 11;
+        public const int vk_divide = (int)Keys.Divide;
         public const int vk_add = (int)Keys.Add;
         public const int vk_subtract = (int)Keys.Subtract;
         public const int vk_decimal = (int)Keys.Decimal;

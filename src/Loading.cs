@@ -54,7 +54,7 @@ namespace MoonlitDLL
                 default:
                     if (GlobalMoonlit.thisApp == GlobalMoonlit.AppType.Moonlit)
                     {
-                        MessageBox.Show("Unknown Moonlit Project Format: " + GlobalMoonlit.Project_Extension);
+                        MessageBox.Show("Unknown Moonlit Project Format: " + filetype);
                     }
                     break;
             }
@@ -184,7 +184,7 @@ namespace MoonlitDLL
         private static void game_settings()
         {
             //icon and thumbnail
-            FileStream reader;
+            FileStream reader = null;
             try
             {
                 File.Copy(loadDirectory + "\\Game.ico", outputDirectory + "\\Game.ico", true);
@@ -197,6 +197,11 @@ namespace MoonlitDLL
             }
             catch
             {
+            }
+            finally
+            {
+                // Closes a stream left open by a failed decode.
+                if (reader != null) { reader.Dispose(); }
             }
             XmlTextReader reader_xml = new XmlTextReader(loadDirectory + "\\Game_Settings.xml");
             reader_xml.XmlResolver = null;
@@ -471,7 +476,16 @@ namespace MoonlitDLL
                                 if (File.Exists(loadDirectory + "\\" + path + "\\" + name + "_sub" + i + ".PNG"))
                                 {
                                     FileStream cacheReader = new FileStream(loadDirectory + "\\" + path + "\\" + name + "_sub" + i + ".PNG", FileMode.Open);
-                                    new_data.subimages_list.Add(new Bitmap(Image.FromStream(cacheReader)));
+                                    try
+                                    {
+                                        new_data.subimages_list.Add(new Bitmap(Image.FromStream(cacheReader)));
+                                    }
+                                    catch
+                                    {
+                                        // A frame that does not decode stays in its place as a blank
+                                        // one, as a missing frame does, so the later frames load.
+                                        new_data.subimages_list.Add(new Bitmap(new_data.width, new_data.height));
+                                    }
                                     cacheReader.Dispose();
                                 }
                                 else

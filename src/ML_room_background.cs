@@ -23,6 +23,8 @@ namespace MoonlitDLL
         public bool tile_vertical = true;
         public Vector2 speed = new Vector2(0, 0);
         public bool stretch = false;
+        // defrag
+        public string background_defrag = "";
 
         /// <summary>
         /// Leaves name null; the full constructor does not set name either.

@@ -22,5 +22,7 @@ namespace MoonlitDLL
         public Int32 border_vertical = 32;
         public Vector2 speed = new Vector2( -1, -1);
         public Int32 object_id = -1;
+        // defrag
+        public string object_defrag = "";
     }
 }

@@ -80,11 +80,13 @@ namespace MoonlitDLL
             if (System.IO.File.Exists(Application.StartupPath + "\\Include\\Default_GameIcon.ico"))
             {
                 // Image.FromStream needs its stream to stay open for the image's lifetime. Copying
-                // it into a new Bitmap lets the stream be disposed right after.
+                // it into a new Bitmap lets the stream and the decoded image be disposed at once.
                 System.IO.File.Copy(Application.StartupPath + "\\Include\\Default_GameIcon.ico", GlobalContent.contentBuilder.OutputDirectory + "\\Game.ico", true);
-                FileStream fs_icon = new FileStream(Application.StartupPath + "\\Include\\Default_GameIcon.ico", FileMode.Open);
-                Game_Settings.GameIcon = new Bitmap(System.Drawing.Image.FromStream(fs_icon));
-                fs_icon.Dispose();
+                using (FileStream fs_icon = new FileStream(Application.StartupPath + "\\Include\\Default_GameIcon.ico", FileMode.Open))
+                using (System.Drawing.Image icon = System.Drawing.Image.FromStream(fs_icon))
+                {
+                    Game_Settings.GameIcon = new Bitmap(icon);
+                }
             }
             else
             {
@@ -95,9 +97,11 @@ namespace MoonlitDLL
             //Reset Game Thumbnail
             if (System.IO.File.Exists(Application.StartupPath + "\\Include\\Default_GameThumbnail.png"))
             {
-                FileStream fs_thumb = new FileStream(Application.StartupPath + "\\Include\\Default_GameThumbnail.png", FileMode.Open);
-                Game_Settings.GameThumbnail = new Bitmap(System.Drawing.Image.FromStream(fs_thumb));
-                fs_thumb.Dispose();
+                using (FileStream fs_thumb = new FileStream(Application.StartupPath + "\\Include\\Default_GameThumbnail.png", FileMode.Open))
+                using (System.Drawing.Image thumb = System.Drawing.Image.FromStream(fs_thumb))
+                {
+                    Game_Settings.GameThumbnail = new Bitmap(thumb);
+                }
             }
             else
             {

@@ -65,7 +65,10 @@ namespace MoonlitDLL.Converter
         /// </summary>
         private static void create_list()
         {
-            // Clearing first stops a repeated build from adding every resource twice.
+            // Clearing first stops a repeated build from adding every resource twice. The images
+            // are this converter's own copies, so they are released first.
+            foreach (XNA_sprite sprite in GlobalMoonlit.XNA_sprite_list) { foreach (Bitmap bitmap in sprite.subimages_list) { if (bitmap != null) { bitmap.Dispose(); } } }
+            foreach (XNA_background background in GlobalMoonlit.XNA_background_list) { if (background.image != null) { background.image.Dispose(); } }
             GlobalMoonlit.XNA_sprite_list.Clear();
             GlobalMoonlit.XNA_sound_list.Clear();
             GlobalMoonlit.XNA_background_list.Clear();
@@ -350,9 +353,9 @@ namespace MoonlitDLL.Converter
                 GlobalMoonlit.XNA_background_list[i].tile_sep = GlobalMoonlit.ML_background_list[i].tile_sep;
                 GlobalMoonlit.XNA_background_list[i].width = GlobalMoonlit.ML_background_list[i].width;
                 GlobalMoonlit.XNA_background_list[i].height = GlobalMoonlit.ML_background_list[i].height;
-                // The Bitmap is assigned by reference, so making it transparent below also changes
-                // the ML background's image.
-                GlobalMoonlit.XNA_background_list[i].image = GlobalMoonlit.ML_background_list[i].image;
+                // The Bitmap is copied, as the sprites' are, so making it transparent below changes
+                // only the XNA copy and not the editor's image.
+                GlobalMoonlit.XNA_background_list[i].image = GlobalMoonlit.ML_background_list[i].image == null ? null : new Bitmap(GlobalMoonlit.ML_background_list[i].image);
 
                 //transparency
                 try

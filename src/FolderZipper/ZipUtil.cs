@@ -18,37 +18,39 @@ namespace FolderZipper
             // Entry names are relative to the input folder's parent, so the folder's own name
             // becomes the archive root. For example, "C:\Proj\Game\a.txt" with parent "C:\Proj" (7
             // chars) trims 8 chars, leaving "Game\a.txt".
-            int TrimLength = (Directory.GetParent(inputFolderPath).ToString()).Length;
+            // A trailing separator is dropped first, or the parent would be the folder itself.
+            int TrimLength = (Directory.GetParent(inputFolderPath.TrimEnd('\\', '/')).ToString()).Length;
             // find number of chars to remove     // from orginal file path
             TrimLength += 1; //remove '\'
             FileStream ostream;
             byte[] obuffer;
             string outPath = outputPathAndFile;
-            ZipOutputStream oZipStream = new ZipOutputStream(File.Create(outPath)); // create zip stream
-
-            // A null or empty password leaves the archive unencrypted.
-            if (password != null && password != String.Empty)
-                oZipStream.Password = password;
-            oZipStream.SetLevel(9); // maximum compression
-            ZipEntry oZipEntry;
-            foreach (string Fil in ar) // for each file, generate a zipentry
+            using (ZipOutputStream oZipStream = new ZipOutputStream(File.Create(outPath))) // create zip stream
             {
-                oZipEntry = new ZipEntry(Fil.Remove(0, TrimLength));
-                oZipStream.PutNextEntry(oZipEntry);
-
-                // Names ending in "/" are the empty directories added by GenerateFileList; they
-                // get a header but no data.
-                if (!Fil.EndsWith("/"))
+                // A null or empty password leaves the archive unencrypted.
+                if (password != null && password != String.Empty)
+                    oZipStream.Password = password;
+                oZipStream.SetLevel(9); // maximum compression
+                ZipEntry oZipEntry;
+                foreach (string Fil in ar) // for each file, generate a zipentry
                 {
-                    ostream = File.OpenRead(Fil);
-                    obuffer = new byte[ostream.Length];
-                    ostream.Read(obuffer, 0, obuffer.Length);
-                    oZipStream.Write(obuffer, 0, obuffer.Length);
-                    ostream.Close();
+                    oZipEntry = new ZipEntry(Fil.Remove(0, TrimLength));
+                    oZipStream.PutNextEntry(oZipEntry);
+
+                    // Names ending in "/" are the empty directories added by GenerateFileList; they
+                    // get a header but no data.
+                    if (!Fil.EndsWith("/"))
+                    {
+                        using (ostream = File.OpenRead(Fil))
+                        {
+                            obuffer = new byte[ostream.Length];
+                            ostream.Read(obuffer, 0, obuffer.Length);
+                            oZipStream.Write(obuffer, 0, obuffer.Length);
+                        }
+                    }
                 }
+                oZipStream.Finish();
             }
-            oZipStream.Finish();
-            oZipStream.Close();
 
         }
         /// <summary>
@@ -88,59 +90,61 @@ namespace FolderZipper
         /// </summary>
         public static void UnZipFiles(string zipPathAndFile, string outputFolder, string password, bool deleteZipFile)
         {
-            ZipInputStream s = new ZipInputStream(File.OpenRead(zipPathAndFile));
-            if (password != null && password != String.Empty)
-                s.Password = password;
-            ZipEntry theEntry;
-            while ((theEntry = s.GetNextEntry()) != null)
+            using (ZipInputStream s = new ZipInputStream(File.OpenRead(zipPathAndFile)))
             {
-                string directoryName = outputFolder;
-                string fileName = Path.GetFileName(theEntry.Name);
-                // create directory           
-                if (directoryName != "")
+                if (password != null && password != String.Empty)
+                    s.Password = password;
+                ZipEntry theEntry;
+                while ((theEntry = s.GetNextEntry()) != null)
                 {
-                    Directory.CreateDirectory(directoryName);
-                }
-
-                // Entries with no file name, such as directory entries, are not written, and
-                // neither is any entry whose name contains ".ini".
-                if (fileName != String.Empty && theEntry.Name.IndexOf(".ini") < 0)
-                {
-                    string fullPath = directoryName + "\\" + theEntry.Name;
-                    // Drops a space that directly follows a backslash in the built path.
-                    fullPath = fullPath.Replace("\\ ", "\\");
-                    // Skips any entry whose resolved path lands outside outputFolder, for example
-                    // through "..".
-                    if (!IsInsideFolder(directoryName, fullPath))
+                    string directoryName = outputFolder;
+                    string fileName = Path.GetFileName(theEntry.Name);
+                    // create directory           
+                    if (directoryName != "")
                     {
-                        continue;
+                        Directory.CreateDirectory(directoryName);
                     }
-                    string fullDirPath = Path.GetDirectoryName(fullPath);
-                    if (!Directory.Exists(fullDirPath)) Directory.CreateDirectory(fullDirPath);
-                    FileStream streamWriter = File.Create(fullPath);
-                    int size = 2048;
-                    byte[] data = new byte[2048];
-                    // Copies the current entry in 2048-byte chunks until Read returns 0 at the end
-                    // of the entry.
-                    while (true)
-                    {
-                        size = s.Read(data, 0, data.Length);
-                        if (size > 0)
-                        {
-                            streamWriter.Write(data, 0, size);
-                        }
-                        else
-                        {
-                            break;
-                        }
-                    }
-                    streamWriter.Close();
 
+                    // Entries with no file name, such as directory entries, are not written, and
+                    // neither is any entry whose name contains ".ini".
+                    if (fileName != String.Empty && theEntry.Name.IndexOf(".ini") < 0)
+                    {
+                        string fullPath = directoryName + "\\" + theEntry.Name;
+                        // Drops a space that directly follows a backslash in the built path.
+                        fullPath = fullPath.Replace("\\ ", "\\");
+                        // Skips any entry whose resolved path lands outside outputFolder, for example
+                        // through "..".
+                        if (!IsInsideFolder(directoryName, fullPath))
+                        {
+                            continue;
+                        }
+                        string fullDirPath = Path.GetDirectoryName(fullPath);
+                        if (!Directory.Exists(fullDirPath)) Directory.CreateDirectory(fullDirPath);
+                        using (FileStream streamWriter = File.Create(fullPath))
+                        {
+                            int size = 2048;
+                            byte[] data = new byte[2048];
+                            // Copies the current entry in 2048-byte chunks until Read returns 0 at the end
+                            // of the entry.
+                            while (true)
+                            {
+                                size = s.Read(data, 0, data.Length);
+                                if (size > 0)
+                                {
+                                    streamWriter.Write(data, 0, size);
+                                }
+                                else
+                                {
+                                    break;
+                                }
+                            }
+                        }
+
+                    }
                 }
             }
-            s.Close();
             // The zip is deleted only after the stream is closed. An exception earlier in the
-            // method leaves the file in place.
+            // method closes it and leaves the file in place.
             if (deleteZipFile)
                 File.Delete(zipPathAndFile);
         }

@@ -8,6 +8,7 @@ namespace WinFormsContentLoading
     {
         SpriteBatch spriteBatch;
         Texture2D texture2D;
+        System.EventHandler idle;
         public Texture2D Texture2D
         {
             // Only stores the texture; the next idle repaint shows it.
@@ -25,7 +26,17 @@ namespace WinFormsContentLoading
             spriteBatch = new SpriteBatch(GraphicsDevice);
 
             // Hook the idle event to constantly redraw the control.
-            Application.Idle += delegate { Invalidate(); };
+            idle = delegate { Invalidate(); };
+            Application.Idle += idle;
+        }
+
+        /// <summary>
+        /// Unhooks the idle event, which would otherwise keep the disposed control alive.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            Application.Idle -= idle;
+            base.Dispose(disposing);
         }
 
         // Draws the control.

@@ -137,6 +137,42 @@ namespace MoonlitDLL.Tests
         }
 
         [Fact]
+        public void A_rebuild_into_the_same_folder_shows_each_exporter_failure()
+        {
+            LoadSample();
+            Export_Settings.includeDirectory = TestProject.Include;
+            Export_Settings.xnbDirectory = Output;
+            Export_Settings.obfuscatedDirectory = TestProject.NewFolder();
+            ML2XNA_Content.call();
+            Assert.Empty(TestProject.Boxes(XNA_assets.build));
+
+            // Each exporter's first copy meets the file that the first build left there.
+            Assert.Equal(new[] { "Error", "Error", "Error", "Error" }, TestProject.Boxes(XNA_assets.build));
+        }
+
+        [Fact]
+        public void Transparent_placeholders_build_whatever_height_is_declared()
+        {
+            LoadSample();
+            Export_Settings.includeDirectory = TestProject.Include;
+            Export_Settings.xnbDirectory = Output;
+            ML2XNA_Content.call();
+            XNA_sprite wall = GlobalMoonlit.XNA_sprite_list[1];
+            wall.transparent = true;
+            wall.height = 40;
+            XNA_background sky = GlobalMoonlit.XNA_background_list[0];
+            sky.image = null;
+            sky.transparent = true;
+            sky.height = 40;
+
+            Assert.Empty(TestProject.Boxes(() => { sprite_resource.exportCompiledFile(false); background_resource.exportCompiledFile(false); }));
+
+            Assert.Equal(new Size(32, 32), TextureSize(Path.Combine(Output, "spr_wall_sub0.xnb")));
+            Assert.True(File.Exists(Path.Combine(Output, "XNA_blank.xnb")));
+            Assert.Equal(new Size(32, 32), TextureSize(Path.Combine(Output, "bg_sky_image.xnb")));
+        }
+
+        [Fact]
         public void Build_writes_nothing_once_aborted()
         {
             LoadSample();

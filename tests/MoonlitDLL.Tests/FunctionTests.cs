@@ -38,6 +38,9 @@ namespace MoonlitDLL.Tests
             Assert.Equal(1, room.instance_list[0].object_id);
             Assert.Equal(-1, room.instance_list[1].object_id);
             Assert.Equal("bg_sky", Function.get_background(room.tile_list[0].background_id).name);
+            Assert.Equal(0, room.background_list[0].background_id);
+            Assert.Equal(-1, room.background_list[1].background_id);
+            Assert.Equal(1, room.view_list[1].object_id);
             Assert.Equal(new List<string> { "obj_parent" }, Function.get_parentTree(player.Id));
             Assert.Empty(Function.get_parentTree(Function.get_object("obj_parent").Id));
         }
@@ -68,6 +71,7 @@ namespace MoonlitDLL.Tests
         {
             LoadSample();
             ML_sprite player = Function.get_sprite("spr_player");
+            Function.get_background("bg_sky").transparent = true;
 
             Assert.True(ML2XNA_Content.call());
             Assert.True(ML2XNA_Content.call());
@@ -90,7 +94,9 @@ namespace MoonlitDLL.Tests
             Assert.Equal("Verdana 14 48", GlobalMoonlit.XNA_font_list[0].font_name + " " + GlobalMoonlit.XNA_font_list[0].size + " " + GlobalMoonlit.XNA_font_list[0].range_min);
             XNA_background sky = GlobalMoonlit.XNA_background_list.Single();
             Assert.Equal("0 True 4 5 1 20", sky.Id + " " + sky.tileset + " " + sky.tile_width + " " + sky.tile_height + " " + sky.tile_offset.X + " " + sky.width);
-            Assert.Same(Function.get_background("bg_sky").image, sky.image);
+            // A transparent background is keyed in the copy too, never in the editor's image.
+            Assert.Equal(0, sky.image.GetPixel(3, 3).A);
+            Assert.Equal(Color.Blue.ToArgb(), Function.get_background("bg_sky").image.GetPixel(3, 3).ToArgb());
 
             GlobalMoonlit.compileAborted_thread2 = true;
             Assert.False(ML2XNA_Content.call());

@@ -138,6 +138,25 @@ namespace MoonlitDLL.Tests
         }
 
         [Fact]
+        public void A_frame_that_does_not_decode_loads_blank_and_the_later_frames_still_load()
+        {
+            TestProject.Reset();
+            string parent = TestProject.NewFolder();
+            string root = TestProject.Write(parent, "game", false);
+            string frame = Path.Combine(root, "Sprites/Player/spr_player_sub0.PNG");
+            File.WriteAllText(frame, "not an image");
+
+            Loading.Load(Path.Combine(parent, "game.mlx"), TestProject.NewFolder());
+
+            ML_sprite player = Function.get_sprite("spr_player");
+            Assert.Equal(3, player.subimages_list.Count);
+            Assert.Equal(new Size(16, 8), player.subimages_list[0].Size);
+            Assert.Equal(Color.Lime.ToArgb(), player.subimages_list[1].GetPixel(5, 0).ToArgb());
+            // The frame's file was closed again.
+            File.WriteAllText(frame, "replaced");
+        }
+
+        [Fact]
         public void Unknown_extension_loads_nothing()
         {
             TestProject.Reset();

@@ -32,6 +32,8 @@ namespace MoonlitDLL.Tests
             string locked = Path.Combine(parent, "locked.zip");
             ZipUtil.ZipFiles(Path.Combine(parent, "game"), locked, "secret");
             Assert.ThrowsAny<System.Exception>(() => ZipUtil.UnZipFiles(locked, TestProject.NewFolder(), "wrong", false));
+            // The failed unzip closed the archive, so it can be written again.
+            File.WriteAllText(locked, "");
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -46,6 +47,26 @@ namespace MoonlitDLL.Tests
             ZipUtil.ZipFiles(Path.Combine(parent, folder), Path.Combine(parent, file), "");
             Directory.Delete(Path.Combine(parent, folder), true);
             return Path.Combine(parent, file);
+        }
+
+        /// <summary>
+        /// Runs action, closing each message box that it shows; returns the boxes' captions.
+        /// </summary>
+        public static List<string> Boxes(Action action)
+        {
+            List<string> captions = new List<string>();
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form.Modal) { captions.Add(form.Text); form.Close(); break; }
+                }
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+            return captions;
         }
 
         public static Bitmap Image(int width, int height, Color color)

@@ -9,7 +9,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
     {
         /// <summary>
         /// sendCopy also copies each built .xnb into the output Content folder; File.Copy throws
-        /// when the target exists, and any exception ends the whole export silently.
+        /// when the target exists, and any exception ends the whole export with a message.
         /// </summary>
         public static void exportCompiledFile(bool sendCopy)
         {
@@ -65,9 +65,9 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
                         if (background.transparent)
                         {
-                            // The bottom-left pixel chooses the transparent colour; height must be
-                            // within the bitmap or GetPixel throws.
-                            Color transparentColor1 = bitmap1.GetPixel(0, background.height - 1);
+                            // The bitmap's own bottom-left pixel chooses the transparent colour, so
+                            // the 32x32 placeholder works whatever height is declared.
+                            Color transparentColor1 = bitmap1.GetPixel(0, bitmap1.Height - 1);
                             bitmap1.MakeTransparent(transparentColor1);
                         }
 
@@ -182,10 +182,14 @@ namespace MoonlitDLL.Export.Xna.PC.build
                             System.Windows.Forms.MessageBox.Show("The file: " + path1 + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                         }
                     }
+
+                    // Releases the placeholder made above for a background without an image.
+                    if (background.image == null) { bitmap1.Dispose(); }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show(ex.Message, "Error");
             }
         }
 
@@ -236,6 +240,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                     }
 
                     bitmap1.Save((Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_background_list[i].FilePath + "\\" + GlobalMoonlit.XNA_background_list[i].FileName + "_image.png").Replace('\\', Path.DirectorySeparatorChar));
+                    bitmap1.Dispose();
                 }
             }
         }

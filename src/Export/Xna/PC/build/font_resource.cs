@@ -14,7 +14,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
         /// <summary>
         /// For each font, builds the .xnb unless one already exists, then copies it under
         /// Content\FilePath when sendCopy is set. Returns early if compilation is aborted. Any
-        /// exception stops the remaining fonts without a message.
+        /// exception stops the remaining fonts and is shown in a message.
         /// </summary>
         public static void exportCompiledFile(bool sendCopy)
         {
@@ -131,8 +131,9 @@ namespace MoonlitDLL.Export.Xna.PC.build
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Error");
             }
         }
 

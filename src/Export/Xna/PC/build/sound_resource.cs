@@ -12,7 +12,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
         /// <summary>
         /// For each sound, builds name.xnb from its file (save_file) unless one already exists,
         /// then copies it under Content\FilePath when sendCopy is set. Returns early if compilation
-        /// is aborted. Any exception stops the remaining sounds without a message.
+        /// is aborted. Any exception stops the remaining sounds and is shown in a message.
         /// </summary>
         public static void exportCompiledFile(bool sendCopy)
         {
@@ -66,8 +66,9 @@ namespace MoonlitDLL.Export.Xna.PC.build
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Error");
             }
         }
     }

@@ -14,8 +14,8 @@ namespace MoonlitDLL.Export.Xna.PC.build
 	{
 	public static void exportCompiledFile(bool sendCopy)//receives subimage collections for all sprites in the list.
         {
-            // Any exception, from a bitmap, a move or a copy, falls into the empty catch and
-            // silently ends the export for all remaining sprites.
+            // Any exception, from a bitmap, a move or a copy, falls into the catch, which shows it
+            // and ends the export for all remaining sprites.
             try
             {
                 // Starts at -1 and is raised at the top of each pass, so it equals the index of
@@ -69,11 +69,10 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
                                 if (single_sprite.transparent)
                                 {
-                                    // The corner is read at the sprite's height, not the bitmap's,
-                                    // so height must be 1 to 32 here or GetPixel throws. Every
-                                    // pixel matching that white corner becomes transparent, which
-                                    // here is the whole image.
-                                    Color temp_color = blankImage.GetPixel(0, single_sprite.height - 1);//make the sprite the bottom left pixel transparent.
+                                    // The corner is read at the bitmap's own height, whatever height
+                                    // the sprite declares. Every pixel matching that white corner
+                                    // becomes transparent, which here is the whole image.
+                                    Color temp_color = blankImage.GetPixel(0, blankImage.Height - 1);//make the sprite the bottom left pixel transparent.
                                     blankImage.MakeTransparent(temp_color);
                                 }
 
@@ -129,6 +128,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                                 System.Windows.Forms.MessageBox.Show("The file: " + raw_file_path_temp_storage + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                             }
                         }
+                        blankImage.Dispose();
                     }
                     #endregion
 
@@ -175,7 +175,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                                 {
                                     // item_copy refers to the list's own Bitmap, not a copy, so
                                     // this also changes the frame stored in the sprite.
-                                    Color temp_color = item_copy.GetPixel(0, single_sprite.height - 1);//make the sprite the bottom left pixel transparent.
+                                    Color temp_color = item_copy.GetPixel(0, item_copy.Height - 1);//make the sprite the bottom left pixel transparent.
                                     item_copy.MakeTransparent(temp_color);
                                 }
 
@@ -221,6 +221,8 @@ namespace MoonlitDLL.Export.Xna.PC.build
                                 System.Windows.Forms.MessageBox.Show("The file: " + raw_file_path_temp_storage + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                             }
                         }
+                        // Releases the blank image made for a null frame.
+                        if (subimage_images == null) { item_copy.Dispose(); }
                     }
 
                     // Sprite-sheet .xnb: reused from either location, preferring Reach\compile.
@@ -290,6 +292,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                                 else { w = 0; h++; }
                             }
                             blankImage.Save((Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub0.PNG").Replace('\\', Path.DirectorySeparatorChar));
+                            blankImage.Dispose();
                         }
                         #endregion
 
@@ -334,7 +337,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                             }
                         }
                 }
-            }catch{}
+            }catch (Exception ex) { MessageBox.Show(ex.Message, "Error"); }
         }
     
 
@@ -391,6 +394,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         else { w = 0; h++; }
                     }
                 blankImage.Save((Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FilePath + "\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FileName + "_sub0.png").Replace('\\', Path.DirectorySeparatorChar));
+                blankImage.Dispose();
             }
             #endregion
         }
