@@ -848,7 +848,7 @@ namespace MoonlitDLL
                         CurrId = Convert.ToInt32(reader.GetAttribute("Index"));
                         switch (CurrId)
                         {
-                            case 0:
+                            case GlobalMoonlit.Action_CallInherited_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_CallInherited(Convert.ToInt32(reader.GetAttribute("Action_ID"))));
@@ -858,7 +858,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_CallInherited(new_data));
                                 }
                                 break;
-                            case 1:
+                            case GlobalMoonlit.Action_CloseBlock_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_CloseBlock(Convert.ToInt32(reader.GetAttribute("Action_ID"))));
@@ -868,7 +868,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_CloseBlock(new_data));
                                 }
                                 break;
-                            case 2:
+                            case GlobalMoonlit.Action_Comment_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_Comment(Convert.ToInt32(reader.GetAttribute("Action_ID")), new List<string>()));
@@ -878,7 +878,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_Comment(new_data, new List<string>()));
                                 }
                                 break;
-                            case 3:
+                            case GlobalMoonlit.Action_Else_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_Else(Convert.ToInt32(reader.GetAttribute("Action_ID"))));
@@ -888,7 +888,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_Else(new_data));
                                 }
                                 break;
-                            case 4:
+                            case GlobalMoonlit.Action_ExitEvent_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_ExitEvent(Convert.ToInt32(reader.GetAttribute("Action_ID"))));
@@ -898,7 +898,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_ExitEvent(new_data));
                                 }
                                 break;
-                            case 5:
+                            case GlobalMoonlit.Action_ExpressionTrue_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_ExpressionTrue(Convert.ToInt32(reader.GetAttribute("Action_ID")), reader.GetAttribute("Expression"), Convert.ToBoolean(reader.GetAttribute("NOT"))));
@@ -908,7 +908,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_ExpressionTrue(new_data, reader.GetAttribute("Expression"), Convert.ToBoolean(reader.GetAttribute("NOT"))));
                                 }
                                 break;
-                            case 6:
+                            case GlobalMoonlit.Action_OpenBlock_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_OpenBlock(Convert.ToInt32(reader.GetAttribute("Action_ID"))));
@@ -918,7 +918,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_OpenBlock(new_data));
                                 }
                                 break;
-                            case 7:
+                            case GlobalMoonlit.Action_PieceOfCode_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_PieceOfCode(Convert.ToInt32(reader.GetAttribute("Action_ID")), new List<string>()));
@@ -928,7 +928,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_PieceOfCode(new_data, new List<string>()));
                                 }
                                 break;
-                            case 8:
+                            case GlobalMoonlit.Action_Repeat_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_Repeat(Convert.ToInt32(reader.GetAttribute("Action_ID")), Convert.ToInt32(reader.GetAttribute("Times"))));
@@ -938,7 +938,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_Repeat(new_data, Convert.ToInt32(reader.GetAttribute("Times"))));
                                 }
                                 break;
-                            case 9:
+                            case GlobalMoonlit.Action_PreliminaryCheck_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_PreliminaryCheck(Convert.ToInt32(reader.GetAttribute("Action_ID")), new List<string>(), reader.GetAttribute("checkSteps"), reader.GetAttribute("startStepType"), reader.GetAttribute("fixedStartStep")));
@@ -948,7 +948,7 @@ namespace MoonlitDLL
                                     currEvent.Actions.Add(new ML_object_action_PreliminaryCheck(new_data, new List<string>(), reader.GetAttribute("checkSteps"), reader.GetAttribute("startStepType"), reader.GetAttribute("fixedStartStep")));
                                 }
                                 break;
-                            case 10:
+                            case GlobalMoonlit.Action_CollisionCheck_Index:
                                 if (reader.GetAttribute("Action_ID") != null)
                                 {
                                     currEvent.Actions.Add(new ML_object_action_CollisionCheck(Convert.ToInt32(reader.GetAttribute("Action_ID"))));
@@ -963,20 +963,20 @@ namespace MoonlitDLL
                                 break;
                         }
                     }
-                    if (CurrId == 7 && reader.Name.Contains("line") && reader.Depth == 4)
+                    if (CurrId == GlobalMoonlit.Action_PieceOfCode_Index && reader.Name.Contains("line") && reader.Depth == 4)
                     {
                         ML_object_event currEvent = new_data.events_list[new_data.events_list.Count - 1];
                         ML_object_action currAction = currEvent.Actions[currEvent.Actions.Count - 1];
                         ((ML_object_action_PieceOfCode)currAction).code.Add(reader.ReadString());
                     }
-                    if (CurrId == 2 && reader.Name.Contains("line") && reader.Depth == 4)
+                    if (CurrId == GlobalMoonlit.Action_Comment_Index && reader.Name.Contains("line") && reader.Depth == 4)
                     {
                         ML_object_event currEvent = new_data.events_list[new_data.events_list.Count - 1];
                         ML_object_action currAction = currEvent.Actions[currEvent.Actions.Count - 1];
                         ((ML_object_action_Comment)currAction).comment.Add(reader.ReadString());
                     }
                     //prelim
-                    if (CurrId == 9 && reader.Name.Contains("line") && reader.Depth == 4)
+                    if (CurrId == GlobalMoonlit.Action_PreliminaryCheck_Index && reader.Name.Contains("line") && reader.Depth == 4)
                     {
                         ML_object_event currEvent = new_data.events_list[new_data.events_list.Count - 1];
                         ML_object_action currAction = currEvent.Actions[currEvent.Actions.Count - 1];
@@ -1234,12 +1234,12 @@ namespace MoonlitDLL
                         foreach (ML_object_action currAction in currEvent.Actions)
                         {
                             actionIndex++;
-                            if (currAction.action_index == 10 && collisionIndex == -1)
+                            if (currAction.action_index == GlobalMoonlit.Action_CollisionCheck_Index && collisionIndex == -1)
                             {
                                 hasCollisionAction = true;
                                 collisionIndex = actionIndex;
                             }
-                            if (currAction.action_index == 9 && boundingIndex == -1)
+                            if (currAction.action_index == GlobalMoonlit.Action_PreliminaryCheck_Index && boundingIndex == -1)
                             {
                                 hasBoundingAction = true;
                                 boundingIndex = actionIndex;

@@ -20,7 +20,7 @@ namespace MoonlitDLL
             this.action_name = "CloseBlock";
             this.action_text = "End of a block";
             // Fixed action index for this action kind.
-            this.action_index = 1;
+            this.action_index = GlobalMoonlit.Action_CloseBlock_Index;
         }
     }
 }

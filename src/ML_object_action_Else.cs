@@ -8,7 +8,7 @@ namespace MoonlitDLL
         { 
             action_name = "Else"; 
             action_text = "Else";
-            action_index = 3; 
+            action_index = GlobalMoonlit.Action_Else_Index;
         }
     }
 }

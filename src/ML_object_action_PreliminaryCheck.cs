@@ -52,7 +52,7 @@ namespace MoonlitDLL
             this.action_name = "PreliminaryCheck";
             this.action_text = "Preliminary Check";
             // Fixed action index for this action kind.
-            this.action_index = 9;
+            this.action_index = GlobalMoonlit.Action_PreliminaryCheck_Index;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace MoonlitDLL
             action_name = "Repeat"; 
             // The text is built once here, so changing times later does not update it.
             action_text = "Repeat " + System.Convert.ToString(times_) + " times";
-            action_index = 8;
+            action_index = GlobalMoonlit.Action_Repeat_Index;
             times = times_;
         }
     }
