@@ -36,8 +36,8 @@ namespace MoonlitDLL
         /// </summary>
         public static void defrag_ML_Resource_IDs()
         {
-            ML_sprite spt;
             ML_sprite mask;
+            ML_sprite sprite;
 
             ML_object parent;
             ML_object col;
@@ -45,12 +45,12 @@ namespace MoonlitDLL
             foreach (ML_object myObject in GlobalMoonlit.ML_object_list)
             {
                 //mask_id
-                spt = Function.get_sprite(myObject.mask_id);
+                mask = Function.get_sprite(myObject.mask_id);
                 // Unresolved ids are stored as null names and come back as -1 further down.
-                if (spt != null) { myObject.mask_defrag = Function.get_sprite(myObject.mask_id).name; } else { myObject.mask_defrag = null; }
+                if (mask != null) { myObject.mask_defrag = Function.get_sprite(myObject.mask_id).name; } else { myObject.mask_defrag = null; }
                 //sprite_id
-                mask = Function.get_sprite(myObject.sprite_id);
-                if (mask != null) { myObject.sprite_defrag = mask.name; } else { myObject.sprite_defrag = null; }
+                sprite = Function.get_sprite(myObject.sprite_id);
+                if (sprite != null) { myObject.sprite_defrag = sprite.name; } else { myObject.sprite_defrag = null; }
                 //parent_id
                 parent = Function.get_object(myObject.parent_id);
                 if (parent != null) { myObject.parent_defrag = parent.name; } else { myObject.parent_defrag = null; }

@@ -23,7 +23,7 @@ namespace MoonlitDLL
         public static Texture2D nosprite;
 
         // Loads the global content.
-        public static void Load( ServiceContainer serverContainer, String includeFolder, GraphicsDeviceControl control )
+        public static void Load( ServiceContainer serviceContainer, String includeFolder, GraphicsDeviceControl control )
         {
             // Create the ContentBuilder.
             contentBuilder = new ContentBuilder();
@@ -33,7 +33,7 @@ namespace MoonlitDLL
                                           contentBuilder.OutputDirectory);
 
              // Create a content manager to load all the content.
-            contentManager = new ContentManager(serverContainer,
+            contentManager = new ContentManager(serviceContainer,
                                           includeFolder);
             // Load the nosprite texture.
             nosprite = contentManager.Load<Texture2D>("nosprite.PNG");

@@ -283,11 +283,11 @@ namespace MoonlitDLL.Converter
                 // image_number follows the actual subimage count, not a stored value.
                 GlobalMoonlit.XNA_sprite_list[i].image_number = GlobalMoonlit.ML_sprite_list[i].subimages_list.Count;
                 GlobalMoonlit.XNA_sprite_list[i].perpixel = GlobalMoonlit.ML_sprite_list[i].perpixel;
-                foreach (Bitmap xna_bitmap in GlobalMoonlit.ML_sprite_list[i].subimages_list)
+                foreach (Bitmap ml_bitmap in GlobalMoonlit.ML_sprite_list[i].subimages_list)
                 {
                     // Each bitmap is copied, so the transparency pass below changes only the XNA
                     // copy and not the editor's image.
-                    GlobalMoonlit.XNA_sprite_list[i].subimages_list.Add(new Bitmap(xna_bitmap));
+                    GlobalMoonlit.XNA_sprite_list[i].subimages_list.Add(new Bitmap(ml_bitmap));
                 }
 
                 //transparency
