@@ -130,134 +130,131 @@ namespace MoonlitDLL.Converter
         private static void XNA_resources_add()
         {
             //XNA_LoadingScreenFont
-            XNA_font font1 = new XNA_font();
+            XNA_font loading_screen_font = new XNA_font();
             // Built-in fonts share the Fonts\XNA folder.
-            font1.name = "XNA_LoadingScreenFont";
-            font1.path = "Fonts\\XNA";
-            if (font1.path != "") { }
+            loading_screen_font.name = "XNA_LoadingScreenFont";
+            loading_screen_font.path = "Fonts\\XNA";
             // Characters 32 to 126 are built for this font, while the default font below goes up
             // to 127.
-            font1.font_name = "Comic Sans MS";
-            font1.bold = false;
-            font1.italic = true;
-            font1.range_min = 32;
-            font1.range_max = 126;
-            font1.size = 23;
+            loading_screen_font.font_name = "Comic Sans MS";
+            loading_screen_font.bold = false;
+            loading_screen_font.italic = true;
+            loading_screen_font.range_min = 32;
+            loading_screen_font.range_max = 126;
+            loading_screen_font.size = 23;
             // Id is the next free position. With 3 user fonts, this font gets 3 and
             // XNA_DefaultGameFont gets 4.
-            font1.Id = GlobalMoonlit.XNA_font_list.Count;
-            GlobalMoonlit.XNA_font_list.Add(font1);
+            loading_screen_font.Id = GlobalMoonlit.XNA_font_list.Count;
+            GlobalMoonlit.XNA_font_list.Add(loading_screen_font);
 
             //XNA_DefaultGameFont
-            XNA_font font = new XNA_font();
-            font.name = "XNA_DefaultGameFont";
-            font.path = "Fonts\\XNA";
-            if (font.path != "") { }
-            font.font_name = "Arial";
-            font.bold = false;
-            font.italic = false;
-            font.range_min = 32;
-            font.range_max = 127;
-            font.size = 12;
-            font.Id = GlobalMoonlit.XNA_font_list.Count;
-            GlobalMoonlit.XNA_font_list.Add(font);
+            XNA_font default_game_font = new XNA_font();
+            default_game_font.name = "XNA_DefaultGameFont";
+            default_game_font.path = "Fonts\\XNA";
+            default_game_font.font_name = "Arial";
+            default_game_font.bold = false;
+            default_game_font.italic = false;
+            default_game_font.range_min = 32;
+            default_game_font.range_max = 127;
+            default_game_font.size = 12;
+            default_game_font.Id = GlobalMoonlit.XNA_font_list.Count;
+            GlobalMoonlit.XNA_font_list.Add(default_game_font);
 
             //XNA_blank
-            XNA_sprite sprite1 = new XNA_sprite();
-            sprite1.name = "XNA_blank";
-            sprite1.path = "Sprites\\XNA";
-            if (sprite1.path != "") { }
+            XNA_sprite blank_sprite = new XNA_sprite();
+            blank_sprite.name = "XNA_blank";
+            blank_sprite.path = "Sprites\\XNA";
             int width = 1;
             int height = 1;
             // A single white pixel. The loop walks pixels row by row, so with width and height of
             // 1 it sets only (0,0).
-            sprite1.subimages_list.Add(new Bitmap(width, height));
+            blank_sprite.subimages_list.Add(new Bitmap(width, height));
             int i = 0;
             int j = 0;
             while (j < height)
             {
-                sprite1.subimages_list[0].SetPixel(i, j, System.Drawing.Color.White);
+                blank_sprite.subimages_list[0].SetPixel(i, j, System.Drawing.Color.White);
                 if (i < width - 1) { i++; }
                 else { i = 0; j++; }
             }
             // Same next-free-position Id rule as the fonts.
-            sprite1.Id = GlobalMoonlit.XNA_sprite_list.Count;
-            GlobalMoonlit.XNA_sprite_list.Add(sprite1);
+            blank_sprite.Id = GlobalMoonlit.XNA_sprite_list.Count;
+            GlobalMoonlit.XNA_sprite_list.Add(blank_sprite);
 
             //XNA_smoke1
-            string possicheck = Application.StartupPath + "\\Include\\" + "XNA_smoke1_sub0.png";
+            string smoke1_file = Application.StartupPath + "\\Include\\" + "XNA_smoke1_sub0.png";
             // The sprite is registered only if its file exists under Include. Otherwise a message
             // is shown and the entry is left out, so each later built-in sprite gets an Id one
             // lower.
-            if (File.Exists(possicheck) == true)
+            if (File.Exists(smoke1_file) == true)
             {
-                XNA_sprite sprite2 = new XNA_sprite();
-                sprite2.name = "XNA_smoke1";
-                sprite2.path = "Sprites\\XNA";
+                XNA_sprite smoke1_sprite = new XNA_sprite();
+                smoke1_sprite.name = "XNA_smoke1";
+                smoke1_sprite.path = "Sprites\\XNA";
                 // 256,256 is the centre of the 512x512 image.
-                sprite2.origin = new Vector2(256, 256);
-                sprite2.transparent = false;
-                sprite2.width = 512;
-                sprite2.height = 512;
-                sprite2.image_number = 1;
+                smoke1_sprite.origin = new Vector2(256, 256);
+                smoke1_sprite.transparent = false;
+                smoke1_sprite.width = 512;
+                smoke1_sprite.height = 512;
+                smoke1_sprite.image_number = 1;
                 // A blank 512x512 bitmap is added as the only subimage, matching image_number = 1.
-                sprite2.subimages_list.Add(new Bitmap(512, 512));
-                sprite2.Id = GlobalMoonlit.XNA_sprite_list.Count;
-                GlobalMoonlit.XNA_sprite_list.Add(sprite2);
+                smoke1_sprite.subimages_list.Add(new Bitmap(512, 512));
+                smoke1_sprite.Id = GlobalMoonlit.XNA_sprite_list.Count;
+                GlobalMoonlit.XNA_sprite_list.Add(smoke1_sprite);
             }
             else { MessageBox.Show("the image XNA_smoke1_sub0.PNG was not found"); }
 
             //XNA_smoke2
-            string possicheck_2 = Application.StartupPath + "\\Include\\" + "XNA_smoke2_sub0.png";
-            if (File.Exists(possicheck_2) == true)
+            string smoke2_file = Application.StartupPath + "\\Include\\" + "XNA_smoke2_sub0.png";
+            if (File.Exists(smoke2_file) == true)
             {
-                XNA_sprite sprite3 = new XNA_sprite();
-                sprite3.name = "XNA_smoke2";
-                sprite3.path = "Sprites\\XNA";
-                sprite3.origin = new Vector2(256, 256);
-                sprite3.transparent = false;
-                sprite3.width = 512;
-                sprite3.height = 512;
-                sprite3.image_number = 1;
-                sprite3.subimages_list.Add(new Bitmap(512, 512));
-                sprite3.Id = GlobalMoonlit.XNA_sprite_list.Count;
-                GlobalMoonlit.XNA_sprite_list.Add(sprite3);
+                XNA_sprite smoke2_sprite = new XNA_sprite();
+                smoke2_sprite.name = "XNA_smoke2";
+                smoke2_sprite.path = "Sprites\\XNA";
+                smoke2_sprite.origin = new Vector2(256, 256);
+                smoke2_sprite.transparent = false;
+                smoke2_sprite.width = 512;
+                smoke2_sprite.height = 512;
+                smoke2_sprite.image_number = 1;
+                smoke2_sprite.subimages_list.Add(new Bitmap(512, 512));
+                smoke2_sprite.Id = GlobalMoonlit.XNA_sprite_list.Count;
+                GlobalMoonlit.XNA_sprite_list.Add(smoke2_sprite);
             }
             else { MessageBox.Show("the image XNA_smoke2_sub0.PNG was not found"); }
 
             //XNA_smoke3
-            string possicheck_3 = Application.StartupPath + "\\Include\\" + "XNA_smoke3_sub0.png";
-            if (File.Exists(possicheck_3) == true)
+            string smoke3_file = Application.StartupPath + "\\Include\\" + "XNA_smoke3_sub0.png";
+            if (File.Exists(smoke3_file) == true)
             {
-                XNA_sprite sprite4 = new XNA_sprite();
-                sprite4.name = "XNA_smoke3";
-                sprite4.path = "Sprites\\XNA";
-                sprite4.origin = new Vector2(256, 256);
-                sprite4.transparent = false;
-                sprite4.width = 512;
-                sprite4.height = 512;
-                sprite4.image_number = 1;
-                sprite4.subimages_list.Add(new Bitmap(512, 512));
-                sprite4.Id = GlobalMoonlit.XNA_sprite_list.Count;
-                GlobalMoonlit.XNA_sprite_list.Add(sprite4);
+                XNA_sprite smoke3_sprite = new XNA_sprite();
+                smoke3_sprite.name = "XNA_smoke3";
+                smoke3_sprite.path = "Sprites\\XNA";
+                smoke3_sprite.origin = new Vector2(256, 256);
+                smoke3_sprite.transparent = false;
+                smoke3_sprite.width = 512;
+                smoke3_sprite.height = 512;
+                smoke3_sprite.image_number = 1;
+                smoke3_sprite.subimages_list.Add(new Bitmap(512, 512));
+                smoke3_sprite.Id = GlobalMoonlit.XNA_sprite_list.Count;
+                GlobalMoonlit.XNA_sprite_list.Add(smoke3_sprite);
             }
             else { MessageBox.Show("the image XNA_smoke3_sub0.PNG was not found"); }
 
             //XNA_explosion1
-            string possicheck_4 = Application.StartupPath + "\\Include\\" + "XNA_explosion1_sub0.png";
-            if (File.Exists(possicheck_4) == true)
+            string explosion1_file = Application.StartupPath + "\\Include\\" + "XNA_explosion1_sub0.png";
+            if (File.Exists(explosion1_file) == true)
             {
-                XNA_sprite sprite5 = new XNA_sprite();
-                sprite5.name = "XNA_explosion1";
-                sprite5.path = "Sprites\\XNA";
-                sprite5.origin = new Vector2(256, 256);
-                sprite5.transparent = false;
-                sprite5.width = 512;
-                sprite5.height = 512;
-                sprite5.image_number = 1;
-                sprite5.subimages_list.Add(new Bitmap(512, 512));
-                sprite5.Id = GlobalMoonlit.XNA_sprite_list.Count;
-                GlobalMoonlit.XNA_sprite_list.Add(sprite5);
+                XNA_sprite explosion1_sprite = new XNA_sprite();
+                explosion1_sprite.name = "XNA_explosion1";
+                explosion1_sprite.path = "Sprites\\XNA";
+                explosion1_sprite.origin = new Vector2(256, 256);
+                explosion1_sprite.transparent = false;
+                explosion1_sprite.width = 512;
+                explosion1_sprite.height = 512;
+                explosion1_sprite.image_number = 1;
+                explosion1_sprite.subimages_list.Add(new Bitmap(512, 512));
+                explosion1_sprite.Id = GlobalMoonlit.XNA_sprite_list.Count;
+                GlobalMoonlit.XNA_sprite_list.Add(explosion1_sprite);
             }
             else { MessageBox.Show("the image XNA_explosion1_sub0.PNG was not found"); }
 
