@@ -16,12 +16,12 @@ namespace MoonlitDLL.Export.Xna.PC.build
             if (GlobalMoonlit.compileAborted_thread2)
                 return;
 
-            string path1 = Export_Settings.includeDirectory + @"\Reach\compile\GaussianBlur.xnb";
-            string path2 = Export_Settings.obfuscatedDirectory + "\\Content\\Effects\\GaussianBlur.xnb";
+            string source = Export_Settings.includeDirectory + @"\Reach\compile\GaussianBlur.xnb";
+            string target = Export_Settings.obfuscatedDirectory + "\\Content\\Effects\\GaussianBlur.xnb";
 
-            if (File.Exists(path1))
+            if (File.Exists(source))
             {
-                File.Copy(path1, path2);
+                File.Copy(source, target);
             }
         }
 

@@ -50,8 +50,8 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         }
                     }
 
-                    string path1 = "";
-                    string path2 = Export_Settings.obfuscatedDirectory + "\\Content\\" + background.FilePath + "\\" + background.name + "_image.xnb";
+                    string source = "";
+                    string target = Export_Settings.obfuscatedDirectory + "\\Content\\" + background.FilePath + "\\" + background.name + "_image.xnb";
 
                     // A build happens only when neither a cached .xnb nor a prebuilt one under
                     // Reach\compile exists; the prebuilt one takes priority over the cache.
@@ -93,31 +93,31 @@ namespace MoonlitDLL.Export.Xna.PC.build
                             System.Windows.Forms.MessageBox.Show(log, "Error");
                         }
 
-                        path1 = Export_Settings.xnbDirectory + "\\" + background.name + "_image.xnb";
+                        source = Export_Settings.xnbDirectory + "\\" + background.name + "_image.xnb";
                     }
                     else if (File.Exists(Export_Settings.includeDirectory + @"\Reach\compile\" + background.name + "_image.xnb"))
                     {
-                        path1 = Export_Settings.includeDirectory + @"\Reach\compile\" + background.name + "_image.xnb";
+                        source = Export_Settings.includeDirectory + @"\Reach\compile\" + background.name + "_image.xnb";
                     }
                     else
                     {
-                        path1 = Export_Settings.xnbDirectory + "\\" + background.name + "_image.xnb";
+                        source = Export_Settings.xnbDirectory + "\\" + background.name + "_image.xnb";
                     }
 
                     if (sendCopy)
                     {
-                        if (File.Exists(path1))
+                        if (File.Exists(source))
                         {
-                            File.Copy(path1, path2);
+                            File.Copy(source, target);
                         }
                         else
                         {
-                            System.Windows.Forms.MessageBox.Show("The file: " + path1 + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                            System.Windows.Forms.MessageBox.Show("The file: " + source + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                         }
                     }
 
-                    path1 = "";
-                    path2 = Export_Settings.obfuscatedDirectory + "\\Content\\" + background.FilePath + "\\" + background.name + ".xnb";
+                    source = "";
+                    target = Export_Settings.obfuscatedDirectory + "\\Content\\" + background.FilePath + "\\" + background.name + ".xnb";
 
                     if (!File.Exists(Export_Settings.xnbDirectory + "\\" + background.name + ".xnb")
                     && !File.Exists(Export_Settings.includeDirectory + @"\Reach\compile\" + background.name + ".xnb"))
@@ -157,15 +157,15 @@ namespace MoonlitDLL.Export.Xna.PC.build
                             System.Windows.Forms.MessageBox.Show(log, "Error");
                         }
 
-                        path1 = Export_Settings.xnbDirectory + "\\" + background.name + ".xnb";
+                        source = Export_Settings.xnbDirectory + "\\" + background.name + ".xnb";
                     }
                     else if (File.Exists(Export_Settings.includeDirectory + @"\Reach\compile\" + background.name + ".xnb"))
                     {
-                        path1 = Export_Settings.includeDirectory + @"\Reach\compile\" + background.name + ".xnb";
+                        source = Export_Settings.includeDirectory + @"\Reach\compile\" + background.name + ".xnb";
                     }
                     else
                     {
-                        path1 = Export_Settings.xnbDirectory + "\\" + background.name + ".xnb";
+                        source = Export_Settings.xnbDirectory + "\\" + background.name + ".xnb";
                     }
 
                     // Removes the intermediate PNG written for either pass.
@@ -173,13 +173,13 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
                     if (sendCopy)
                     {
-                        if (File.Exists(path1))
+                        if (File.Exists(source))
                         {
-                            File.Copy(path1, path2);
+                            File.Copy(source, target);
                         }
                         else
                         {
-                            System.Windows.Forms.MessageBox.Show("The file: " + path1 + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                            System.Windows.Forms.MessageBox.Show("The file: " + source + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                         }
                     }
 
