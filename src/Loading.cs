@@ -516,7 +516,7 @@ namespace MoonlitDLL
                 
                     if (i == 0 && GlobalMoonlit.thisApp == GlobalMoonlit.AppType.Moonlit)
                     {
-                        new_data.texture2D = GlobalContent.contentManager.Load<Texture2D>(Path.GetFileName(name + "_sub" + 0));
+                        new_data.texture2D = GlobalContent.contentManager.Load<Texture2D>(Path.GetFileName(name + "_sub0"));
                         GC.Collect();
                     }
                 }

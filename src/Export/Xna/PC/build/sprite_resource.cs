@@ -37,35 +37,30 @@ namespace MoonlitDLL.Export.Xna.PC.build
                     // always has at least one entry.
                     if (single_sprite.subimages_list.Count == 0)
                     {
-                        Bitmap blankImage = null;
-
-                        if (blankImage == null)
+                        Bitmap blankImage = new Bitmap(32, 32);
+                        int w = 0, h = 0;
+                        // Row-major fill: w runs 0 to 31, then wraps to 0 and h advances. The
+                        // loop ends after 32 × 32 = 1024 pixels.
+                        while (h < 32)
                         {
-                            blankImage = new Bitmap(32, 32);
-                            int w = 0, h = 0;
-                            // Row-major fill: w runs 0 to 31, then wraps to 0 and h advances. The
-                            // loop ends after 32 × 32 = 1024 pixels.
-                            while (h < 32)
-                            {
-                                blankImage.SetPixel(w, h, System.Drawing.Color.White);
+                            blankImage.SetPixel(w, h, System.Drawing.Color.White);
 
-                                if (w < 31) { w++; }
-                                else { w = 0; h++; }
-                            }
+                            if (w < 31) { w++; }
+                            else { w = 0; h++; }
                         }
 
-                        string raw_file_path_temp_storage = "";
-                        string raw_file_path_temp_storage_2 = Export_Settings.obfuscatedDirectory + "\\Content\\" + single_sprite.FilePath + "\\" + single_sprite.name + "_sub" + 0 + ".xnb";
+                        string source = "";
+                        string target = Export_Settings.obfuscatedDirectory + "\\Content\\" + single_sprite.FilePath + "\\" + single_sprite.name + "_sub0.xnb";
                         // Compile only when the frame exists in neither location. When reusing,
                         // the Reach\compile copy wins over the xnbDirectory one.
-                        if (!File.Exists(Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + 0 + ".xnb"))//quick compile image check
+                        if (!File.Exists(Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub0.xnb"))//quick compile image check
                         {
-                            if (!File.Exists(Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + 0 + ".xnb"))
+                            if (!File.Exists(Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub0.xnb"))
                             {
                             // Cleared so this build compiles only the one file added next.
                             GlobalContent.contentBuilder.Clear();
 
-                            string raw_file_path = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + 0 + ".PNG";
+                            string raw_file_path = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub0.PNG";
 
                                 if (single_sprite.transparent)
                                 {
@@ -80,52 +75,52 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
                             // The output is named after the asset plus .xnb, giving
                             // name_sub0.PNG.xnb. The rename below turns that into name_sub0.xnb.
-                            GlobalContent.contentBuilder.Add(raw_file_path, single_sprite.name + "_sub" + 0 + ".PNG", null, "TextureProcessor");
-                            String buildError_temp_spritesheet = GlobalContent.contentBuilder.Build();
-                            if (string.IsNullOrEmpty(buildError_temp_spritesheet))
+                            GlobalContent.contentBuilder.Add(raw_file_path, single_sprite.name + "_sub0.PNG", null, "TextureProcessor");
+                            String buildError = GlobalContent.contentBuilder.Build();
+                            if (string.IsNullOrEmpty(buildError))
                             {
                                 GC.Collect();
-                                string raw_file_path_temp_storage_3 = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + 0 + ".PNG.xnb";
+                                string built_file = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub0.PNG.xnb";
                                 // Move throws if the target exists. The existence check above
                                 // makes sure it does not.
-                                File.Move(raw_file_path_temp_storage_3, Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + 0 + ".xnb");
+                                File.Move(built_file, Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub0.xnb");
                                 File.Delete(raw_file_path);
                             }
-                            else { MessageBox.Show(buildError_temp_spritesheet, "Error"); }
+                            else { MessageBox.Show(buildError, "Error"); }
 
                             // Set even when the build failed. The copy step then finds no file and
                             // reports it.
-                            raw_file_path_temp_storage = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + 0 + ".xnb";
+                            source = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub0.xnb";
                             }
                             else
                             {
-                                raw_file_path_temp_storage = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + 0 + ".xnb";
+                                source = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub0.xnb";
                             }
                             
                         }
                         else
                         {
-                            if (File.Exists(Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + 0 + ".xnb"))
+                            if (File.Exists(Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub0.xnb"))
                             {
-                                raw_file_path_temp_storage = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + 0 + ".xnb";
+                                source = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub0.xnb";
                             }
                             else
                             {
-                                raw_file_path_temp_storage = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + 0 + ".xnb";
+                                source = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub0.xnb";
                             }
                             
                         }
                         if (sendCopy)
                         {
-                            if (File.Exists(raw_file_path_temp_storage))//if a copy of the sprite xnb exists
+                            if (File.Exists(source))//if a copy of the sprite xnb exists
                             {
                                 // Copy does not overwrite. An existing destination throws and ends
                                 // the export through the outer catch.
-                                File.Copy(raw_file_path_temp_storage, raw_file_path_temp_storage_2);
+                                File.Copy(source, target);
                             }
                             else
                             {
-                                System.Windows.Forms.MessageBox.Show("The file: " + raw_file_path_temp_storage + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                                System.Windows.Forms.MessageBox.Show("The file: " + source + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                             }
                         }
                         blankImage.Dispose();
@@ -161,8 +156,8 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         // positions.
                         subimages_list_c++;
 
-                        string raw_file_path_temp_storage = "";
-                        string raw_file_path_temp_storage_2 = Export_Settings.obfuscatedDirectory + "\\Content\\" + single_sprite.FilePath + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
+                        string source = "";
+                        string target = Export_Settings.obfuscatedDirectory + "\\Content\\" + single_sprite.FilePath + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
                         if (!File.Exists(Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb"))//quick compile image check
                         {
                             if (!File.Exists(Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb"))
@@ -182,43 +177,43 @@ namespace MoonlitDLL.Export.Xna.PC.build
                             item_copy.Save(raw_file_path.Replace('\\', Path.DirectorySeparatorChar));//work-around for the bmp file type bug.
 
                             GlobalContent.contentBuilder.Add(raw_file_path, single_sprite.name + "_sub" + subimages_list_c + ".PNG", null, "TextureProcessor");
-                            String buildError_temp_spritesheet = GlobalContent.contentBuilder.Build();
-                            if (string.IsNullOrEmpty(buildError_temp_spritesheet))
+                            String buildError = GlobalContent.contentBuilder.Build();
+                            if (string.IsNullOrEmpty(buildError))
                             {
                                 GC.Collect();
-                                string raw_file_path_temp_storage_3 = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".PNG.xnb";
-                                File.Move(raw_file_path_temp_storage_3, Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb");
+                                string built_file = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".PNG.xnb";
+                                File.Move(built_file, Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb");
                                 File.Delete(raw_file_path);
                             }
-                            else { MessageBox.Show(buildError_temp_spritesheet, "Error"); }
+                            else { MessageBox.Show(buildError, "Error"); }
 
-                            raw_file_path_temp_storage = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
+                            source = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
                             }
                             else
                             {
-                                raw_file_path_temp_storage = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
+                                source = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
                             }
                         }
                         else
                         {
                             if (File.Exists(Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb"))
                             {
-                                raw_file_path_temp_storage = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
+                                source = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
                             }
                             else
                             {
-                                raw_file_path_temp_storage = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
+                                source = Export_Settings.xnbDirectory + "\\" + single_sprite.name + "_sub" + subimages_list_c + ".xnb";
                             }
                         }
                         if (sendCopy)
                         {
-                            if (File.Exists(raw_file_path_temp_storage))//if a copy of the sprite xnb exists
+                            if (File.Exists(source))//if a copy of the sprite xnb exists
                             {
-                                File.Copy(raw_file_path_temp_storage, raw_file_path_temp_storage_2);
+                                File.Copy(source, target);
                             }
                             else
                             {
-                                System.Windows.Forms.MessageBox.Show("The file: " + raw_file_path_temp_storage + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                                System.Windows.Forms.MessageBox.Show("The file: " + source + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                             }
                         }
                         // Releases the blank image made for a null frame.
@@ -227,17 +222,17 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
                     // Sprite-sheet .xnb: reused from either location, preferring Reach\compile.
                     // Otherwise it is built from a generated XML list of frame paths.
-                    string raw_file_path_temp_storage_22 = "";
-                    string raw_file_path_temp_storage_22_22 = Export_Settings.obfuscatedDirectory + "\\Content\\" + single_sprite.FilePath + "\\" + single_sprite.name + ".xnb";
+                    string sheet_source = "";
+                    string sheet_target = Export_Settings.obfuscatedDirectory + "\\Content\\" + single_sprite.FilePath + "\\" + single_sprite.name + ".xnb";
                     if (File.Exists(Export_Settings.xnbDirectory + "\\" + single_sprite.name + ".xnb") || File.Exists(Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + ".xnb"))
                     {
                         if (File.Exists(Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + ".xnb"))
                         {
-                            raw_file_path_temp_storage_22 = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + ".xnb";
+                            sheet_source = Export_Settings.includeDirectory + "\\Reach\\compile\\" + single_sprite.name + ".xnb";
                         }
                         else
                         {
-                            raw_file_path_temp_storage_22 = Export_Settings.xnbDirectory + "\\" + single_sprite.name + ".xnb";
+                            sheet_source = Export_Settings.xnbDirectory + "\\" + single_sprite.name + ".xnb";
                         }
                     }
                     else
@@ -245,32 +240,31 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         GlobalContent.contentBuilder.Clear();
 
                         // The XML is a string array in which item i names frame i's PNG.
-                        string rawfile2 = Export_Settings.xnbDirectory + "\\" + single_sprite.name + ".xml";
-                        StreamWriter rawFile2 = null;
-                        rawFile2 = File.CreateText(rawfile2);
+                        string sheet_xml_path = Export_Settings.xnbDirectory + "\\" + single_sprite.name + ".xml";
+                        StreamWriter rawFile = File.CreateText(sheet_xml_path);
 
-                        rawFile2.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
-                        rawFile2.WriteLine("<XnaContent>");
-                        rawFile2.WriteLine("  <Asset Type=\"System.String[]\">");
+                        rawFile.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
+                        rawFile.WriteLine("<XnaContent>");
+                        rawFile.WriteLine("  <Asset Type=\"System.String[]\">");
 
                         // Reaches the same sprite as single_sprite through the index kept in
                         // XNA_sprite_list_c. Each \\\\ in the literal writes two backslashes into
                         // the XML.
                         for (int i = 0; i < GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].subimages_list.Count; i++)
                         {
-                            rawFile2.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].name + "_sub" + i + ".png</Item><!--This would be index " + i + " in the spritesheet.-->");
+                            rawFile.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].name + "_sub" + i + ".png</Item><!--This would be index " + i + " in the spritesheet.-->");
                         }
 
                         // Matches the blank frame 0 written below.
                         if (GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].subimages_list.Count == 0)
                         {
-                            rawFile2.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].name + "_sub0.png</Item><!--There were no subimages for this sprite. This is a blank image.-->");
+                            rawFile.WriteLine("    <Item>bin\\\\Content\\\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].name + "_sub0.png</Item><!--There were no subimages for this sprite. This is a blank image.-->");
                         }
 
-                        rawFile2.WriteLine("  </Asset>");
-                        rawFile2.WriteLine("</XnaContent>");
+                        rawFile.WriteLine("  </Asset>");
+                        rawFile.WriteLine("</XnaContent>");
 
-                        rawFile2.Close();
+                        rawFile.Close();
 
                         // Frames are written as PNGs before the build and deleted after it.
                         for (int i = 0; i < single_sprite.subimages_list.Count; i++)
@@ -281,8 +275,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         #region -----Image template when list contains 0 image-----
                         if (single_sprite.subimages_list.Count == 0)
                         {
-                            Bitmap blankImage = null;
-                            blankImage = new Bitmap(32, 32);
+                            Bitmap blankImage = new Bitmap(32, 32);
                             int w = 0, h = 0;
                             while (h < 32)
                             {
@@ -298,17 +291,17 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
                         // The output is name.xml.xnb. Only on success is it renamed to name.xnb
                         // and the XML removed.
-                        GlobalContent.contentBuilder.Add(rawfile2, single_sprite.name + ".xml", null, "SpriteSheetProcessor");
-                        String buildError_temp_spritesheet = GlobalContent.contentBuilder.Build();
-                        if (string.IsNullOrEmpty(buildError_temp_spritesheet))
+                        GlobalContent.contentBuilder.Add(sheet_xml_path, single_sprite.name + ".xml", null, "SpriteSheetProcessor");
+                        String buildError = GlobalContent.contentBuilder.Build();
+                        if (string.IsNullOrEmpty(buildError))
                         {
                             GC.Collect();
                             File.Move(Export_Settings.xnbDirectory + "\\" + single_sprite.name + ".xml.xnb", Export_Settings.xnbDirectory + "\\" + single_sprite.name + ".xnb");
-                            File.Delete(rawfile2);
+                            File.Delete(sheet_xml_path);
                         }
-                        else { MessageBox.Show(buildError_temp_spritesheet, "Error"); }
+                        else { MessageBox.Show(buildError, "Error"); }
 
-                        raw_file_path_temp_storage_22 = Export_Settings.xnbDirectory + "\\" + single_sprite.name + ".xnb";
+                        sheet_source = Export_Settings.xnbDirectory + "\\" + single_sprite.name + ".xnb";
                     }
                     // Runs whether the sheet was reused or built. File.Delete does not throw when
                     // the file is missing.
@@ -327,13 +320,13 @@ namespace MoonlitDLL.Export.Xna.PC.build
                     // Copied last, so a sprite's frames reach the build before its sheet.
                     if(sendCopy)
                         {
-                            if (File.Exists(raw_file_path_temp_storage_22))//if a copy of the sprite xnb exists
+                            if (File.Exists(sheet_source))//if a copy of the sprite xnb exists
                             {
-                                File.Copy(raw_file_path_temp_storage_22, raw_file_path_temp_storage_22_22);
+                                File.Copy(sheet_source, sheet_target);
                             }
                             else
                             {
-                            System.Windows.Forms.MessageBox.Show("The file: " + raw_file_path_temp_storage_22 + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                            System.Windows.Forms.MessageBox.Show("The file: " + sheet_source + " does not exist!", "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                             }
                         }
                 }
@@ -349,8 +342,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
         // Nothing is caught here, so a missing directory throws to the caller.
         for (int XNA_sprite_list_c = 0; XNA_sprite_list_c < GlobalMoonlit.XNA_sprite_list.Count; XNA_sprite_list_c++)
         {
-            StreamWriter rawFile = null;
-            rawFile = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FilePath + "\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FileName + ".xml");
+            StreamWriter rawFile = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FilePath + "\\" + GlobalMoonlit.XNA_sprite_list[XNA_sprite_list_c].FileName + ".xml");
 
             rawFile.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
             rawFile.WriteLine("<XnaContent>");
