@@ -58,12 +58,10 @@ namespace MoonlitDLL
             ML_storage.reset_mll_code();
 
             // Project ID value
-            Guid g = System.Guid.NewGuid();
-            GlobalMoonlit.Project_ID = g.ToString();
+            GlobalMoonlit.Project_ID = System.Guid.NewGuid().ToString();
 
             // Project XNA Id value
-            Guid n = System.Guid.NewGuid();
-            GlobalMoonlit.Project_xnaID = n.ToString();
+            GlobalMoonlit.Project_xnaID = System.Guid.NewGuid().ToString();
 
             // Assembly info Library ID
             GlobalMoonlit.assembly_typelib_id = System.Guid.NewGuid().ToString();

@@ -19,8 +19,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
         /// </summary>
         public static void exportRawFile()
         {
-            TextWriter texWri = null;
-            texWri = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\Sounds\\Advanced3DAudio.xap");
+            TextWriter texWri = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\Sounds\\Advanced3DAudio.xap");
             texWri.Close();
         }
 	}

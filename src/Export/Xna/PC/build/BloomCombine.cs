@@ -33,11 +33,9 @@ namespace MoonlitDLL.Export.Xna.PC.build
         /// </summary>
         public static void exportRawFile()
         {
-            StreamWriter fileWriter = null;
-
             // CreateText overwrites any existing file, and the Content\Effects folder must already
             // exist.
-            fileWriter = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\Effects\\BloomCombine.fx");
+            StreamWriter fileWriter = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\Effects\\BloomCombine.fx");
 
             fileWriter.WriteLine("// Pixel shader combines the bloom image with the original");
             fileWriter.WriteLine("// scene, using tweakable intensity levels and saturation.");

@@ -29,8 +29,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
 
         public static void exportRawFile()
         {
-            TextWriter texWri = null;
-            texWri = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\Effects\\BloomExtract.fx");
+            TextWriter texWri = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\Effects\\BloomExtract.fx");
             texWri.WriteLine("// Pixel shader extracts the brighter areas of an image.");
             texWri.WriteLine("// This is the first step in applying a bloom postprocess.");
             texWri.WriteLine("");

@@ -31,8 +31,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
         /// </summary>
         public static void exportRawFile()
         {
-            StreamWriter sw1 = null;
-            sw1 = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\Effects\\GaussianBlur.fx");
+            StreamWriter sw1 = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\Effects\\GaussianBlur.fx");
             sw1.WriteLine("// Pixel shader applies a one dimensional gaussian blur filter.");
             sw1.WriteLine("// This is used twice by the bloom postprocess, first to");
             sw1.WriteLine("// blur horizontally, and then again to blur vertically.");

@@ -127,8 +127,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         string filePath1 = Export_Settings.xnbDirectory + "\\" + background.name + ".xml";
 
                         // Create spritesheet xml.
-                        StreamWriter sw1 = null;
-                        sw1 = File.CreateText(filePath1);
+                        StreamWriter sw1 = File.CreateText(filePath1);
                         sw1.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
                         sw1.WriteLine("<XnaContent>");
                         sw1.WriteLine("  <Asset Type=\"System.String[]\">");
@@ -204,8 +203,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
             for (int i = 0; i < GlobalMoonlit.XNA_background_list.Count; i++)
             {
                 //Create the xml file necessary for background to be correctly interpreted by XNA framework;  We need paths for xna
-                StreamWriter sw1 = null;
-                sw1 = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_background_list[i].FilePath + "\\" + GlobalMoonlit.XNA_background_list[i].FileName + ".xml");
+                StreamWriter sw1 = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_background_list[i].FilePath + "\\" + GlobalMoonlit.XNA_background_list[i].FileName + ".xml");
                 sw1.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
                 sw1.WriteLine("<XnaContent>");
                 sw1.WriteLine("  <Asset Type=\"System.String[]\">");

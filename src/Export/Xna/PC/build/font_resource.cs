@@ -40,8 +40,6 @@ namespace MoonlitDLL.Export.Xna.PC.build
                         GlobalContent.contentBuilder.Clear();
 
                         string filename = Export_Settings.xnbDirectory + "\\" + font.name + ".SPRITEFONT";
-                        texWri = null;
-
                         texWri = File.CreateText(filename);
                         texWri.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
                         texWri.WriteLine("<XnaContent xmlns:Graphics=\"Microsoft.Xna.Framework.Content.Pipeline.Graphics\">");
@@ -146,8 +144,7 @@ namespace MoonlitDLL.Export.Xna.PC.build
         {
             for (int i = 0; i < GlobalMoonlit.XNA_font_list.Count; i++)
             {
-                TextWriter texWri = null;
-                texWri = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_font_list[i].FilePath + "\\" + GlobalMoonlit.XNA_font_list[i].FileName + ".SPRITEFONT");
+                TextWriter texWri = File.CreateText(Export_Settings.outputProjectDirectory + "\\Content\\" + GlobalMoonlit.XNA_font_list[i].FilePath + "\\" + GlobalMoonlit.XNA_font_list[i].FileName + ".SPRITEFONT");
                 texWri.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
                 texWri.WriteLine("<XnaContent xmlns:Graphics=\"Microsoft.Xna.Framework.Content.Pipeline.Graphics\">");
                 texWri.WriteLine("\t<Asset Type=\"Graphics:FontDescription\">");
